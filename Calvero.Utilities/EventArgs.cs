@@ -1,0 +1,19 @@
+using System;
+
+namespace Calvero.Utilities
+{
+    /// <summary>
+    /// Event data carrying two values.
+    /// </summary>
+    public class EventArgs<T1, T2> : EventArgs
+    {
+        public EventArgs(T1 value, T2 value2)
+        {
+            Value = value;
+            Value2 = value2;
+        }
+
+        public T1 Value { get; private set; }
+        public T2 Value2 { get; private set; }
+    }
+}
