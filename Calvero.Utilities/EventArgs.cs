@@ -3,6 +3,19 @@ using System;
 namespace Calvero.Utilities
 {
     /// <summary>
+    /// Event data carrying one value.
+    /// </summary>
+    public class EventArgs<T> : EventArgs
+    {
+        public EventArgs(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; private set; }
+    }
+
+    /// <summary>
     /// Event data carrying two values.
     /// </summary>
     public class EventArgs<T1, T2> : EventArgs
