@@ -22,7 +22,22 @@ namespace Calvero.Model906.Diagnostics
         {
             new TagGroup("Card Status Registers", new List<ITag>(){
                             new ModbusTag(Addresses.CardStatusLocal, "Card Status Local", MBRegType.InputRegisters),
-                            new ModbusTag(Addresses.CardStatusRemote, "Card Status Remote", MBRegType.InputRegisters)}),
+                            new ModbusTag(Addresses.CardStatusRemote, "Card Status Remote", MBRegType.InputRegisters),
+                            // Left
+                            new ModbusTag(Addresses.CanMasterSet, "CAN Master Setting - [L]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanBaudSet, "CAN Baud Setting - [L]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanError, "CAN Error Count - [L]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanTxCount, "CAN Tx Count - [L]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanRxCount, "CAN Rx Count - [L]", MBRegType.InputRegisters),
+                            // Right
+                            new ModbusTag(Addresses.CanMasterSet+10, "CAN Master Setting - [R]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanBaudSet+10, "CAN Baud Setting - [R]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanError+10, "CAN Error Count - [R]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanTxCount+10, "CAN Tx Count - [R]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.CanRxCount+10, "CAN Rx Count - [R]", MBRegType.InputRegisters)}),
+            new TagGroup("SFP Misc Registers", new List<ITag>(){
+                            new ModbusTag(Addresses.SfpMiscStatus, "SFP Misc Status", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.SfpControl, "SFP Control Register", MBRegType.InputRegisters)}),
             new TagGroup("Link Status Registers", new List<ITag>(){
                             new ModbusTag(Addresses.LinkStatus1, "Link Status 1", MBRegType.InputRegisters),
                             new ModbusTag(Addresses.LinkStatus2, "Link Status 2", MBRegType.InputRegisters), 
@@ -314,7 +329,9 @@ namespace Calvero.Model906.Diagnostics
             new TagGroup("Ethernet Switch Registers", new List<ITag>(){
 
                             new ModbusTag(Addresses.switchControl, "Ethernet Switch Control Register", MBRegType.InputRegisters),
-                            new ModbusTag(Addresses.switchControlStatus, "Ethernet Switch Control Register Status", MBRegType.InputRegisters)
+                            new ModbusTag(Addresses.switchControlStatus, "Ethernet Switch Control Register Status", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.SwitchAConfigControl, "Ethernet Switch A Config Control Register", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.SwitchBConfigControl, "Ethernet Switch B Config Control Register", MBRegType.InputRegisters)
                 }),
 
             new TagGroup("Board Info Registers", new List<ITag>(){
@@ -397,6 +414,10 @@ namespace Calvero.Model906.Diagnostics
                             
                             // Right FPGA
                             new ModbusTag(Addresses.BrdFwRev_FPGA+384, "FPGA Firmware Rev - [R]", MBRegType.InputRegisters),
+                }),
+            new TagGroup("Firmware Status Registers", new List<ITag>(){
+                            new ModbusTag(Addresses.BrdFwStatus_uC, "uC Firmware Status - [L]", MBRegType.InputRegisters),
+                            new ModbusTag(Addresses.BrdFwStatus_uC+5, "uC Firmware Status - [R]", MBRegType.InputRegisters)
                 }),
             new TagGroup("Extended Link Counters", new List<ITag>(){
 
@@ -984,6 +1005,7 @@ namespace Calvero.Model906.Diagnostics
             InitFirmwareStatus();
             InitSwitchInfo();
             InitSfpControl();
+            InitCardStatus();
             // Extended link counters are set up last. Their group still has tag updates disabled
             // at this point.
             InitExtendedLinkCounters();

@@ -724,7 +724,7 @@ namespace Calvero.Model906.Diagnostics
                     //clear portspeedControl bit (bit 8)
                     switchALinkSpeedModeControlBitsReg = ByteExtensions.ClearBit(switchALinkSpeedModeControlBitsReg, portBitNumber_bit_1);
                 }
-                else if (linkSpeed == EthernetLinkSpeed.Link1GBaseT)
+                else if (linkSpeed == EthernetLinkSpeed.Link1000BaseT)
                 {
                     //set portspeedControl bit (bit 7)
                     switchALinkSpeedModeControlBitsReg = ByteExtensions.SetBit(switchALinkSpeedModeControlBitsReg, portBitNumber_bit_0);

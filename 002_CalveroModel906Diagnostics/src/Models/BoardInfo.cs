@@ -31,6 +31,7 @@ namespace Calvero.Model906.Diagnostics.Models
 
         public BoardInfo(string description, TagGroup tagGroup, ITagGroupRefresher parent) : base(tagGroup, parent)
         {   
+            Description = description;
         }
 
         public string Description

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using Calvero.Communications.Modbus;
-using Calvero.Communications.Modbus.Master;
 
 namespace Calvero.Model906.Diagnostics.Models
 {
@@ -533,6 +532,29 @@ namespace Calvero.Model906.Diagnostics.Models
         /// This flag decides whether total counts are shown. DefaultCountDisplay is true.
         /// </summary>
         private bool _showTotalCounts;
+        #endregion
+
+        #region Constructors and display properties
+
+        public LinkCounterInfo(string description, TagGroup tagGroup, ITagGroupRefresher parent)
+            : base(tagGroup, parent)
+        {
+            _showTotalCounts = DefaultCountDisplay;
+            Description = description ?? DefaultDescription;
+        }
+
+        public string Description
+        {
+            get { return _description; }
+            set { _description = value; OnPropertyChanged("Description"); }
+        }
+
+        public bool ShowTotalCounts
+        {
+            get { return _showTotalCounts; }
+            set { _showTotalCounts = value; OnPropertyChanged("ShowTotalCounts"); }
+        }
+
         #endregion
 
         #region Loc_LinkCounterInfo Values
