@@ -167,7 +167,7 @@ namespace Calvero.Communications.Modbus
             try
             {
                 var connect = client.BeginConnect(_ip, _port, null, null);
-                if (!connect.AsyncWaitHandle.WaitOne(Timeout) || !client.Connected)
+                if (!connect.AsyncWaitHandle.WaitOne(Timeout))
                 {
                     client.Close();
                     return false;

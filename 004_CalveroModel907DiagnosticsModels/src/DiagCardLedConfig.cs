@@ -1,6 +1,5 @@
 namespace Calvero.Model907.Diagnostics.Models
 {
-	using Calvero.Core.Firmware;
 	using Calvero.Utilities;
 	using System;
 	using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
-using SharedComponents;
 using Calvero.Utilities;
 
 #endregion Using Directives

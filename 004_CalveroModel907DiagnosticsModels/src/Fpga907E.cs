@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
-using Calvero.Model907.Diagnostics.MvvmFoundation;
 using MvvmFoundation.Wpf;
 
 

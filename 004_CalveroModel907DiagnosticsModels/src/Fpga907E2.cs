@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
-using Calvero.HardwareCommunications;
-using Calvero.Structures907Control;
 using Calvero.Utilities;
 using System.Collections.ObjectModel;
 
@@ -480,7 +478,7 @@ namespace Calvero.Model907.Diagnostics.Models {
       /// </summary>
       [Category("Video")]
       [DisplayName("Video Channels")]
-      [TypeConverter(typeof(Calvero.Structures907Control.VideoChannelConverter))]
+      [TypeConverter(typeof(VideoChannelConverter))]
       public ReadOnlyCollection<VideoIOChannel> VideoChannels {
          get {
              // The video activity bits are active-low: bits 4 and 5 are inputs and bits 6 and 7

@@ -35,7 +35,7 @@ namespace Calvero.Model907.Diagnostics.Models
         public const int RegNum_RW_Cfg5 = 0xDA;
 
         public const long FPGATransactionDelay = 1000;
-        public const long VerifyWriteTimeout = 1000;
+        public const long WriteVerifyTimeout = 1000;
 
         // Card model specific constants
         private const int NumSwitchesSW1 = 8;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Text;
-using Calvero.ComponentModel;
 using Calvero.Utilities;
 
 namespace Calvero.Model907.Diagnostics.Models

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Calvero.Utilities;
-using Calvero.Utilities.PropertyGridExtensions;
 
 namespace Calvero.Model907.Diagnostics.Models
 {
@@ -26,7 +25,7 @@ namespace Calvero.Model907.Diagnostics.Models
         private const bool BigEndian = false;
         /// <summary>
         /// Offsets are byte positions in the Main buffer. Each register is two bytes, so the offset
-        /// is the register number times 2. For example, register 21 is at 0x28 (42).
+        /// is the register number times 2. For example, register 21 is at 0x2A (42).
         /// </summary>
         private const int PhyReg0 = 0x0000;
         private const int PhyReg1 = 0x0002;
@@ -38,9 +37,9 @@ namespace Calvero.Model907.Diagnostics.Models
         private const int PhyReg6 = 0x000A;
         private const int PhyReg9 = 0x0012;
         private const int PhyReg10 = 0x0014;
-        private const int PhyReg21 = 0x0028;
-        private const int PhyReg27 = 0x0034;
-        private const int PhyReg28 = 0x0036;
+        private const int PhyReg21 = 0x002A;
+        private const int PhyReg27 = 0x0036;
+        private const int PhyReg28 = 0x0038;
         private const int PhyReg31 = 0x003E;
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Calvero.Basic.Global.Interface;
 using MvvmFoundation.Wpf;
 
 namespace Calvero.Model907.Diagnostics.Models

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Calvero.Utilities;
-using Calvero.Diagnostics;
-using Calvero.Sff8472;
 using System.Xml.Serialization;
 
 namespace Calvero.Model907.Diagnostics.Models {

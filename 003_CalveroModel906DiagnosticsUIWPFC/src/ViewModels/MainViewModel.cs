@@ -1,6 +1,5 @@
 namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
 {
-    using Model;
     using DataAccess;
     using Properties;
 

@@ -167,7 +167,7 @@ namespace Calvero.Model907.Diagnostics.Communications
 
                         // Result goes only to the console and does not change what happens next.
                         DiagPing(IP);
-                        _netStream.Close(Timeout);
+                        _netStream?.Close(Timeout);
                         _tcpClient.EndConnect(result);
                     }
                     else

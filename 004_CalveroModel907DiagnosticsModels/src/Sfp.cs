@@ -14,7 +14,7 @@ namespace Calvero.Model907.Diagnostics.Models
     /// </summary>
     [Serializable()]
     [DefaultProperty("RxPwr")]
-    public class Sfp2 : FormattedData
+    public class Sfp : FormattedData
     {
         private const string A0 = "A0";
         private const string A2 = "A2";
@@ -34,7 +34,7 @@ namespace Calvero.Model907.Diagnostics.Models
         private List<PropertyInfo> _analogTags;
 
         #region Constructors
-        public Sfp2() : base(RawDataConfigs) { }
+        public Sfp() : base(RawDataConfigs) { }
 
         #endregion
 
