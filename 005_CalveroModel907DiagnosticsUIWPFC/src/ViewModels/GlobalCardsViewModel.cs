@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Calvero.Model907.Diagnostics.Models;
 using Calvero.Model907.Diagnostics.UI.WPF.Common.Properties;
-using Calvero.Model907.Diagnostics.ViewModels.Common;
 using MvvmFoundation.Wpf;
 
 namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels

@@ -1,6 +1,6 @@
 using Calvero.Model907.Diagnostics.Models;
 using Calvero.Model907.Diagnostics.UI.WPF.Common.DataAccess;
-using Calvero.Model907.Diagnostics.UI.WPF.Common.Misc;
+using Calvero.WPF.Misc;
 using Calvero.Utilities;
 using MvvmFoundation.Wpf;
 using System;
@@ -387,11 +387,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
 
                 _diagCardConfigRepository.DiagCardConfigs.ToList().ForEach((config) =>
                 {
-                    // The third argument here is MaxNotificationListSize (1000), while the add
-                    // command passes the timeout entered by the user. A card loaded from the file
-                    // or rebuilt after a network change gets 1000, whatever timeout its config
-                    // holds.
-                    Model907 model = new Model907(IPAddress.Parse(config.IP), 8010, MaxNotificationListSize);
+                    Model907 model = new Model907(IPAddress.Parse(config.IP), 8010, config.Timeout);
 
                     model.DataRefreshInterval = config.DataRefreshInterval;
 
@@ -519,7 +515,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 // only Description, so auto-connect and refresh interval go back to the
                 // Model907ViewModel and Model907 defaults, and it doesn't connect automatically.
                 RemoveDiagnosticCard(vm);
-                AddDiagnosticCard(new Model907ViewModel(new Model907(IPAddress.Parse(config.IP), 8010, MaxNotificationListSize))
+                AddDiagnosticCard(new Model907ViewModel(new Model907(IPAddress.Parse(config.IP), 8010, config.Timeout))
                 {
                     Description = config.Description
                 });
