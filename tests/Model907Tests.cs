@@ -16,14 +16,14 @@ namespace Calvero.Tests
     /// <summary>
     /// A Model907 as the UI creates it, against the 907 card stand-in loaded from stack.txt.
     /// </summary>
-    public class Model907Tests : IDisposable
+    public abstract class Model907Stack : IDisposable
     {
         protected readonly Model907CardServer Card = new Model907CardServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stack.txt"));
         protected Model907 Model;
         private readonly AutoResetEvent _refreshed = new AutoResetEvent(false);
         private readonly ManualResetEvent _stackDetermined = new ManualResetEvent(false);
 
-        public Model907Tests()
+        protected Model907Stack()
         {
             Card.Start(0);
             Model = Create(Card.Port);
@@ -59,7 +59,10 @@ namespace Calvero.Tests
             _refreshed.Reset();
             Assert.True(_refreshed.WaitOne(10000));
         }
+    }
 
+    public class Model907Tests : Model907Stack
+    {
         [Fact]
         public void ConnectDiscoversTheStackAndKeepsRefreshingUntilStopped()
         {

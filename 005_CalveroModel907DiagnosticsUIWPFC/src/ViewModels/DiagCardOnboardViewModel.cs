@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MvvmFoundation.Wpf;
 using Calvero.Model907.Diagnostics.Models;
 using Calvero.Model907.Diagnostics.UI.WPF.Common.Properties;
@@ -19,6 +20,8 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
     private Dictionary<byte, string> _i2cDeviceAddresses;
 
     private DiagCardLedConfigsViewModel _diagCardLedConfigsViewModel;
+    private DiagCardNetConfigViewModel _netConfig;
+    private static readonly string[] NetworkConfigFields = { "IP", "SubnetMask", "Gateway", "PrimaryDns", "SecondaryDns" };
 
     private bool _isNetworkConfigEditorVisible;
     private bool _isSystemConfigEditorVisible;
@@ -186,6 +189,20 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
       }
     }
 
+    /// <summary>
+    /// The network editor's entries, checked through IDataErrorInfo; made anew each time the
+    /// editor opens.
+    /// </summary>
+    public DiagCardNetConfigViewModel NetConfig
+    {
+      get { return _netConfig; }
+      private set
+      {
+        _netConfig = value;
+        RaisePropertyChanged("NetConfig");
+      }
+    }
+
     public Dictionary<byte, string> I2CDeviceAddresses
     {
       get { return _i2cDeviceAddresses; }
@@ -229,6 +246,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
         {
           _editNetworkConfigCommand = new RelayCommand(() =>
           {
+            NetConfig = new DiagCardNetConfigViewModel(_diagCardOnboard.NetworkConfig);
             IsNetworkConfigEditorVisible = true;
           });
         }
@@ -260,8 +278,8 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
         if (_saveNetworkConfigCommand == null)
         {
           // The parameter is expected to be a List<object> of the editor's controls. Items that
-          // are not TextBoxes are ignored, and a null parameter skips validation, so the save goes
-          // ahead with no checks.
+          // are not TextBoxes are ignored, and a null parameter skips the binding checks; the
+          // entries are still checked by SaveNetworkConfig.
           _saveNetworkConfigCommand = new RelayCommand<object>((p) =>
           {
             bool hasErrors = false;
@@ -289,24 +307,48 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
             //make sure the fields were filled in appropriately 
             if (!hasErrors)
             {
-              // The write runs on a pool thread so the UI stays responsive. The editor closes and
-              // NetworkConfigSaved fires right away, before that write has finished or been
-              // confirmed, and any failure in it is not reported here.
-              ThreadPool.QueueUserWorkItem(x =>
-              {
-                _diagCardOnboard.SaveNetworkConfig();
-              });
-
-              IsNetworkConfigEditorVisible = false;
-
-              //raise the event notifying of the changed network config 
-              OnNetworkConfigSaved();
+              SaveNetworkConfig();
             }
           });
         }
 
         return _saveNetworkConfigCommand;
       }
+    }
+
+    /// <summary>
+    /// Copies the editor's entries into the card's network config and writes it. Refused, with
+    /// nothing written, while an entry fails its IDataErrorInfo check.
+    /// </summary>
+    public bool SaveNetworkConfig()
+    {
+      if (NetConfig == null || NetworkConfigFields.Any(field => NetConfig[field] != null))
+        return false;
+
+      var netConfig = _diagCardOnboard.NetworkConfig;
+      netConfig.IP = NetConfig.NewIP;
+      netConfig.SubnetMask = NetConfig.NewSubnetMask;
+      netConfig.Gateway = NetConfig.NewGateway;
+      netConfig.PrimaryDns = NetConfig.NewPrimaryDns;
+      netConfig.SecondaryDns = NetConfig.NewSecondaryDns;
+
+      // The write runs on a pool thread so the UI stays responsive. NetworkConfigSaved is raised
+      // only once the write succeeded, back on the caller's thread when it has a context.
+      var context = SynchronizationContext.Current;
+      ThreadPool.QueueUserWorkItem(x =>
+      {
+        if (_diagCardOnboard.SaveNetworkConfig())
+        {
+          //raise the event notifying of the changed network config 
+          if (context != null)
+            context.Post(y => OnNetworkConfigSaved(), null);
+          else
+            OnNetworkConfigSaved();
+        }
+      });
+
+      IsNetworkConfigEditorVisible = false;
+      return true;
     }
 
     public RelayCommand EditSystemConfigCommand
@@ -628,8 +670,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
     {
       if (NetworkConfigSaved != null)
       {
-        // The IP is read from the model on the UI thread while the queued save may still be
-        // running.
+        // The IP is the one just written to the card.
         NetworkConfigSaved(this, new EventArgs<IPAddress>(_diagCardOnboard.NetworkConfig.IP));
       }
     }

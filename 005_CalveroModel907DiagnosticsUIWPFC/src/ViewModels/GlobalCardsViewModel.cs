@@ -220,8 +220,8 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                             // The start button stays hidden while logging; the stop command shows
                             // it again. The flag is set before the logger's start call.
                             IsStartDataLogButtonVisible = false;
-                            _dataLoggerMain.StartDataLog = true;
-                            _dataLoggerMain.StartDataLogCommand();
+                            DataLoggerMain.StartDataLog = true;
+                            DataLoggerMain.StartDataLogCommand();
                         });
                 return _startDataLogButtonCommand;
             }
@@ -242,8 +242,8 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                     new RelayCommand(() =>
                         {
                             IsStartDataLogButtonVisible = true;
-                            _dataLoggerMain.StartDataLog = false;
-                            _dataLoggerMain.StopDataLogCommand();
+                            DataLoggerMain.StartDataLog = false;
+                            DataLoggerMain.StopDataLogCommand();
                         });
                 return _stopDataLogButtonCommand;
             }
@@ -301,10 +301,11 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
         {
             try
             {
-                // The logger is built once; the flag stops later refreshes from replacing it and
-                // losing its state.
+                // The logger is built once, unless a start or stop already built it; the flag stops
+                // later refreshes from replacing it and losing its state.
                 if (!InitDataLoggerMainFlag){
-                    InitDataLoggerMain();
+                    if (_dataLoggerMain == null)
+                        InitDataLoggerMain();
                     InitDataLoggerMainFlag = true;
                 }
 
@@ -339,11 +340,18 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                         System.Console.WriteLine(inputData);
                         System.Console.WriteLine(inputData1);
                     }
+
+                    if (_dataLoggerMain.StartDataLogFlag)
+                        AppendDataLogRow();
                 }
                 else
                 {
                     System.Console.WriteLine("No path selected");
                 }
+
+                // A stop ends the log file; the next start begins a new one.
+                if (!_dataLoggerMain.StartDataLogFlag)
+                    _dataLoggerMain.DataLogFileNameLocation = null;
 
             }
             catch (Exception)
@@ -352,6 +360,22 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Appends one row, the console then the remote values of Pre_DataLog_Fpga, to the log file
+        /// in the chosen folder; the first row of a file is preceded by the matching header.
+        /// </summary>
+        private void AppendDataLogRow()
+        {
+            var console = Pre_DataLog_Fpga(LinkSide.Console);
+            var remote = Pre_DataLog_Fpga(LinkSide.Remote);
+            if (_dataLoggerMain.DataLogFileNameLocation == null)
+            {
+                _dataLoggerMain.DataLogFileNameLocation = CreateNewFolderAndFilePath(LogSelectedPath, CreateBaseLogFileName());
+                File.AppendAllText(_dataLoggerMain.DataLogFileNameLocation, console[0] + "," + remote[0] + Environment.NewLine);
+            }
+            File.AppendAllText(_dataLoggerMain.DataLogFileNameLocation, console[1] + "," + remote[1] + Environment.NewLine);
         }
 
         /// <summary>
