@@ -36,6 +36,7 @@ namespace Model907Card
             Adc = new byte[8];
             SerialEeprom = new byte[128];
             Fos = new byte[2];
+            NonLatching = new byte[0];
             if (stackFile != null && File.Exists(stackFile)) Load(File.ReadAllLines(stackFile));
         }
 
@@ -50,6 +51,8 @@ namespace Model907Card
         /// <summary>The last configuration byte written to the fibre-optic switch.</summary>
         public byte FosConfig { get; private set; }
         public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
+        /// <summary>I2C addresses whose plain writes are acknowledged but not stored (devices that do not latch).</summary>
+        public byte[] NonLatching { get; set; }
 
         /// <summary>The 256 bytes of the I2C device at address (zeros while absent).</summary>
         public byte[] Device(byte address)
@@ -216,7 +219,7 @@ namespace Model907Card
                 switch (q[1])
                 {
                     case 1: return Reply(q, q[4] + 5, 2, Read(DeviceKey(q[2]), q[3], q[4]));
-                    case 2: Write(DeviceKey(q[2]), q[3], q.Skip(5).Take(q[4])); return Reply(q, 5, 2, null);
+                    case 2: if (!NonLatching.Contains(q[2])) Write(DeviceKey(q[2]), q[3], q.Skip(5).Take(q[4])); return Reply(q, 5, 2, null);
                     case 3: return Reply(q, 14, 2, Adc);
                     case 4: return Reply(q, 25, 2, NetworkConfig);
                     case 5: Array.Copy(q, 2, NetworkConfig, 0, 20); return Reply(q, 5, 2, null);
