@@ -11,21 +11,19 @@ using System.Threading;
 
 namespace Model906Card
 {
-    public class Model906CardServer
+    public class Model906CardServer : Stubs.LoopbackServer
     {
         /// <summary>Registers 40001-49999, protocol addresses 0-9998.</summary>
         public const int BankSize = 9999;
         public const int FirstRegister = 40001;
 
         private readonly ushort[] _registers = new ushort[BankSize];
-        private TcpListener _listener;
 
         public Model906CardServer(string seedFile)
         {
             if (seedFile != null && File.Exists(seedFile)) Seed(File.ReadAllLines(seedFile));
         }
 
-        public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
         /// <summary>The register at its register-style address (40001 = first).</summary>
         public ushort this[int register]
@@ -48,34 +46,7 @@ namespace Model906Card
             }
         }
 
-        /// <summary>Listens on 127.0.0.1:port (0 = a free port) on a background thread.</summary>
-        public void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            new Thread(AcceptClients) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            _listener.Stop();
-        }
-
-        private void AcceptClients()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (SocketException) { }
-            catch (ObjectDisposedException) { }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (var stream = client.GetStream())
@@ -138,17 +109,6 @@ namespace Model906Card
             }
         }
 
-        private static byte[] ReadExactly(Stream stream, int count)
-        {
-            var buffer = new byte[count];
-            for (var read = 0; read < count;)
-            {
-                var n = stream.Read(buffer, read, count - read);
-                if (n == 0) return null;
-                read += n;
-            }
-            return buffer;
-        }
 
         public static void Main(string[] args)
         {

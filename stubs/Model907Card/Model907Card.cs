@@ -17,7 +17,7 @@ using System.Threading;
 
 namespace Model907Card
 {
-    public class Model907CardServer
+    public class Model907CardServer : Stubs.LoopbackServer
     {
         /// <summary>Devices on the flex card, banked by the slot number written to 0x70.</summary>
         private static readonly byte[] FlexAddresses = { 0x50, 0x51, 0x57, 0x59 };
@@ -27,7 +27,6 @@ namespace Model907Card
         private readonly Dictionary<string, byte[]> _memories = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, int> _pointers = new Dictionary<string, int>();
         private readonly Dictionary<string, byte[]> _ledConfigs = new Dictionary<string, byte[]>();
-        private TcpListener _listener;
 
         public Model907CardServer(string stackFile)
         {
@@ -50,7 +49,6 @@ namespace Model907Card
         public byte[] Fos { get; private set; }
         /// <summary>The last configuration byte written to the fibre-optic switch.</summary>
         public byte FosConfig { get; private set; }
-        public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
         /// <summary>I2C addresses whose plain writes are acknowledged but not stored (devices that do not latch).</summary>
         public byte[] NonLatching { get; set; }
 
@@ -131,35 +129,7 @@ namespace Model907Card
 
         #region server
 
-        /// <summary>Listens on 127.0.0.1:port (0 = a free port) on a background thread.</summary>
-        public void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            new Thread(AcceptClients) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            _listener.Stop();
-        }
-
-        private void AcceptClients()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    client.NoDelay = true;
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (SocketException) { }
-            catch (ObjectDisposedException) { }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (var stream = client.GetStream())
@@ -336,17 +306,6 @@ namespace Model907Card
             return crc;
         }
 
-        private static byte[] ReadExactly(Stream stream, int count)
-        {
-            var buffer = new byte[count];
-            for (var read = 0; read < count;)
-            {
-                var n = stream.Read(buffer, read, count - read);
-                if (n == 0) return null;
-                read += n;
-            }
-            return buffer;
-        }
 
         #endregion
 
