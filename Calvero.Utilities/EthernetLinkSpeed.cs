@@ -8,6 +8,7 @@ namespace Calvero.Utilities
         Link10BaseT,
         Link100BaseT,
         Link1000BaseT,
-        LinkDisconnected
+        LinkDisconnected,
+        Link2500BaseT
     }
 }

@@ -61,7 +61,6 @@ namespace Calvero.Tests
             Assert.Equal(3.3, sfp.Voltage, 6);
             Assert.Equal(6.0, sfp.TxBias, 6);
             Assert.Equal(0.3, sfp.RxPower, 6);
-            Assert.Equal(-10.0, sfp.TempLowAlarmThreshold);
             Assert.Equal(41.25, _model.Sfps[1].Temperature);
 
             Assert.Equal(10000u, _model.LinkStatus.TxPacketsCh1L);

@@ -5,6 +5,7 @@ using System.Net;
 using System.Threading;
 using Calvero.Model906.Diagnostics.UI.WPF.Common.DataAccess;
 using Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels;
+using Calvero.Utilities;
 using Model906Card;
 using Xunit;
 
@@ -64,10 +65,11 @@ namespace Calvero.Tests
                 vm.SwitchRegisterData = "C3";
                 vm.AssignSwBConfigCommand.Execute(null);
                 Assert.Equal(new ushort[] { 0x1F, 0xC3, 0x01 }, new[] { card[40179], card[40180], card[40181] });
-                vm.SelectedCopperPort = Model906.CopperPortIdent.Cu1;
-                vm.SelectedLinkSpeed = Calvero.Utilities.EthernetLinkSpeed.Link100BaseT;
+                Assert.Equal(new[] { EthernetLinkSpeed.Link100BaseT, EthernetLinkSpeed.Link1000BaseT, EthernetLinkSpeed.Link2500BaseT }, vm.LinkSpeeds);
+                vm.SelectedCopperPort = Model906.CopperPortIdent.Cu4;
+                vm.SelectedLinkSpeed = vm.LinkSpeeds[2];
                 vm.EnableLinkSpeedForceCommand.Execute(null);
-                Assert.Equal(0x0001, card[40175]);
+                Assert.Equal(0x0108, card[40175]);
 
                 vm.StopDataRefreshCommand.Execute(null);
                 Assert.False(vm.Card.ModbusController.StopDataRefresh());

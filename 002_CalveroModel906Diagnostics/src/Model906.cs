@@ -104,21 +104,90 @@ namespace Calvero.Model906.Diagnostics
 
         #region Switch configuration messages
 
-        private string _swAReadMsg1, _swAReadMsg2, _swAReadMsg3, _swBReadMsg1, _swBReadMsg2, _swBReadMsg3;
-        private string _swAWriteMsg1, _swAWriteMsg2, _swAWriteMsg3, _swBWriteMsg1, _swBWriteMsg2, _swBWriteMsg3;
+        private string _swAReadMsg1;
+        private string _swAReadMsg2;
+        private string _swAReadMsg3;
+        private string _swBReadMsg1;
+        private string _swBReadMsg2;
+        private string _swBReadMsg3;
+        private string _swAWriteMsg1;
+        private string _swAWriteMsg2;
+        private string _swAWriteMsg3;
+        private string _swBWriteMsg1;
+        private string _swBWriteMsg2;
+        private string _swBWriteMsg3;
 
-        public string SwAReadMsg1 { get { return _swAReadMsg1; } set { _swAReadMsg1 = value; OnPropertyChanged("SwAReadMsg1"); } }
-        public string SwAReadMsg2 { get { return _swAReadMsg2; } set { _swAReadMsg2 = value; OnPropertyChanged("SwAReadMsg2"); } }
-        public string SwAReadMsg3 { get { return _swAReadMsg3; } set { _swAReadMsg3 = value; OnPropertyChanged("SwAReadMsg3"); } }
-        public string SwBReadMsg1 { get { return _swBReadMsg1; } set { _swBReadMsg1 = value; OnPropertyChanged("SwBReadMsg1"); } }
-        public string SwBReadMsg2 { get { return _swBReadMsg2; } set { _swBReadMsg2 = value; OnPropertyChanged("SwBReadMsg2"); } }
-        public string SwBReadMsg3 { get { return _swBReadMsg3; } set { _swBReadMsg3 = value; OnPropertyChanged("SwBReadMsg3"); } }
-        public string SwAWriteMsg1 { get { return _swAWriteMsg1; } set { _swAWriteMsg1 = value; OnPropertyChanged("SwAWriteMsg1"); } }
-        public string SwAWriteMsg2 { get { return _swAWriteMsg2; } set { _swAWriteMsg2 = value; OnPropertyChanged("SwAWriteMsg2"); } }
-        public string SwAWriteMsg3 { get { return _swAWriteMsg3; } set { _swAWriteMsg3 = value; OnPropertyChanged("SwAWriteMsg3"); } }
-        public string SwBWriteMsg1 { get { return _swBWriteMsg1; } set { _swBWriteMsg1 = value; OnPropertyChanged("SwBWriteMsg1"); } }
-        public string SwBWriteMsg2 { get { return _swBWriteMsg2; } set { _swBWriteMsg2 = value; OnPropertyChanged("SwBWriteMsg2"); } }
-        public string SwBWriteMsg3 { get { return _swBWriteMsg3; } set { _swBWriteMsg3 = value; OnPropertyChanged("SwBWriteMsg3"); } }
+        public string SwAReadMsg1
+        {
+            get { return _swAReadMsg1; }
+            set { _swAReadMsg1 = value; OnPropertyChanged("SwAReadMsg1"); }
+        }
+
+        public string SwAReadMsg2
+        {
+            get { return _swAReadMsg2; }
+            set { _swAReadMsg2 = value; OnPropertyChanged("SwAReadMsg2"); }
+        }
+
+        public string SwAReadMsg3
+        {
+            get { return _swAReadMsg3; }
+            set { _swAReadMsg3 = value; OnPropertyChanged("SwAReadMsg3"); }
+        }
+
+        public string SwBReadMsg1
+        {
+            get { return _swBReadMsg1; }
+            set { _swBReadMsg1 = value; OnPropertyChanged("SwBReadMsg1"); }
+        }
+
+        public string SwBReadMsg2
+        {
+            get { return _swBReadMsg2; }
+            set { _swBReadMsg2 = value; OnPropertyChanged("SwBReadMsg2"); }
+        }
+
+        public string SwBReadMsg3
+        {
+            get { return _swBReadMsg3; }
+            set { _swBReadMsg3 = value; OnPropertyChanged("SwBReadMsg3"); }
+        }
+
+        public string SwAWriteMsg1
+        {
+            get { return _swAWriteMsg1; }
+            set { _swAWriteMsg1 = value; OnPropertyChanged("SwAWriteMsg1"); }
+        }
+
+        public string SwAWriteMsg2
+        {
+            get { return _swAWriteMsg2; }
+            set { _swAWriteMsg2 = value; OnPropertyChanged("SwAWriteMsg2"); }
+        }
+
+        public string SwAWriteMsg3
+        {
+            get { return _swAWriteMsg3; }
+            set { _swAWriteMsg3 = value; OnPropertyChanged("SwAWriteMsg3"); }
+        }
+
+        public string SwBWriteMsg1
+        {
+            get { return _swBWriteMsg1; }
+            set { _swBWriteMsg1 = value; OnPropertyChanged("SwBWriteMsg1"); }
+        }
+
+        public string SwBWriteMsg2
+        {
+            get { return _swBWriteMsg2; }
+            set { _swBWriteMsg2 = value; OnPropertyChanged("SwBWriteMsg2"); }
+        }
+
+        public string SwBWriteMsg3
+        {
+            get { return _swBWriteMsg3; }
+            set { _swBWriteMsg3 = value; OnPropertyChanged("SwBWriteMsg3"); }
+        }
 
         #endregion
 

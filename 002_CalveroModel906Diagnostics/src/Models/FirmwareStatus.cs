@@ -21,7 +21,14 @@ namespace Calvero.Model906.Diagnostics.Models
             set { _description = value; OnPropertyChanged("Description"); }
         }
 
-        public ushort StatusL { get { return GetTagValue(0); } }
-        public ushort StatusR { get { return GetTagValue(1); } }
+        public ushort StatusL
+        {
+            get { return GetTagValue(0); }
+        }
+
+        public ushort StatusR
+        {
+            get { return GetTagValue(1); }
+        }
     }
 }

@@ -23,25 +23,75 @@ namespace Calvero.Model906.Diagnostics.Models
             set { _description = value; OnPropertyChanged("Description"); }
         }
 
-        public ushort LinkStatus1 { get { return GetTagValue(0); } }
-        public ushort LinkStatus2 { get { return GetTagValue(1); } }
+        public ushort LinkStatus1
+        {
+            get { return GetTagValue(0); }
+        }
 
-        public uint TxPacketsCh1L { get { return GetCount(2); } }
-        public uint RxPacketsCh1L { get { return GetCount(6); } }
-        public uint TxPacketsCh2L { get { return GetCount(10); } }
-        public uint RxPacketsCh2L { get { return GetCount(14); } }
-        public uint TxPacketsCh1R { get { return GetCount(18); } }
-        public uint RxPacketsCh1R { get { return GetCount(22); } }
-        public uint TxPacketsCh2R { get { return GetCount(26); } }
-        public uint RxPacketsCh2R { get { return GetCount(30); } }
+        public ushort LinkStatus2
+        {
+            get { return GetTagValue(1); }
+        }
 
-        /// <summary>The "Reset Packet Counters" control register.</summary>
-        public ushort Control1 { get { return GetTagValue(34); } }
+        public uint TxPacketsCh1L
+        {
+            get { return GetCount(2); }
+        }
 
-        public bool CanActivityL { get { return GetTagValue(35) != 0; } }
-        public bool CanActivityR { get { return GetTagValue(36) != 0; } }
-        public ushort SystemStatusL { get { return GetTagValue(37); } }
-        public ushort SystemStatusR { get { return GetTagValue(38); } }
+        public uint RxPacketsCh1L
+        {
+            get { return GetCount(6); }
+        }
+
+        public uint TxPacketsCh2L
+        {
+            get { return GetCount(10); }
+        }
+
+        public uint RxPacketsCh2L
+        {
+            get { return GetCount(14); }
+        }
+
+        public uint TxPacketsCh1R
+        {
+            get { return GetCount(18); }
+        }
+
+        public uint RxPacketsCh1R
+        {
+            get { return GetCount(22); }
+        }
+
+        public uint TxPacketsCh2R
+        {
+            get { return GetCount(26); }
+        }
+
+        public uint RxPacketsCh2R
+        {
+            get { return GetCount(30); }
+        }
+
+        public bool CanActivityL
+        {
+            get { return GetTagValue(35) != 0; }
+        }
+
+        public bool CanActivityR
+        {
+            get { return GetTagValue(36) != 0; }
+        }
+
+        public ushort SystemStatusL
+        {
+            get { return GetTagValue(37); }
+        }
+
+        public ushort SystemStatusR
+        {
+            get { return GetTagValue(38); }
+        }
 
         private uint GetCount(int firstIndex)
         {

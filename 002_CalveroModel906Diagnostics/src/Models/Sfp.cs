@@ -4,7 +4,7 @@ using Calvero.Utilities;
 namespace Calvero.Model906.Diagnostics.Models
 {
     /// <summary>
-    /// One optical SFP: its SFF-8472 diagnostics, thresholds and identity, one register per SFF
+    /// One optical SFP: its SFF-8472 diagnostics and identity, one register per SFF
     /// word. Values are in SFF-8472 units (1/256 °C, 100 µV, 2 µA, 0.1 µW) and are shown as °C, V,
     /// mA and mW; an externally calibrated module (DiagType bit 4) gets its slopes and offsets
     /// applied.
@@ -25,13 +25,35 @@ namespace Calvero.Model906.Diagnostics.Models
             set { _description = value; OnPropertyChanged("Description"); }
         }
 
-        public ushort Alarms { get { return GetTagValue(0); } }
-        public ushort Warnings { get { return GetTagValue(1); } }
+        public ushort Alarms
+        {
+            get { return GetTagValue(0); }
+        }
 
-        public double Temperature { get { return Calibrated((short)GetTagValue(2), 89) / 256.0; } }
-        public double Voltage { get { return Calibrated(GetTagValue(3), 91) * 0.0001; } }
-        public double TxBias { get { return Calibrated(GetTagValue(4), 85) * 0.002; } }
-        public double TxPower { get { return Calibrated(GetTagValue(5), 87) * 0.0001; } }
+        public ushort Warnings
+        {
+            get { return GetTagValue(1); }
+        }
+
+        public double Temperature
+        {
+            get { return Calibrated((short)GetTagValue(2), 89) / 256.0; }
+        }
+
+        public double Voltage
+        {
+            get { return Calibrated(GetTagValue(3), 91) * 0.0001; }
+        }
+
+        public double TxBias
+        {
+            get { return Calibrated(GetTagValue(4), 85) * 0.002; }
+        }
+
+        public double TxPower
+        {
+            get { return Calibrated(GetTagValue(5), 87) * 0.0001; }
+        }
 
         /// <summary>
         /// External calibration: Rx_PWR(4) * raw^4 + ... + Rx_PWR(0), each constant an IEEE float
@@ -52,39 +74,56 @@ namespace Calvero.Model906.Diagnostics.Models
             }
         }
 
-        public double TempHighAlarmThreshold { get { return (short)GetTagValue(7) / 256.0; } }
-        public double TempLowAlarmThreshold { get { return (short)GetTagValue(8) / 256.0; } }
-        public double TempHighWarningThreshold { get { return (short)GetTagValue(9) / 256.0; } }
-        public double TempLowWarningThreshold { get { return (short)GetTagValue(10) / 256.0; } }
-        public double VoltageHighAlarmThreshold { get { return GetTagValue(11) * 0.0001; } }
-        public double VoltageLowAlarmThreshold { get { return GetTagValue(12) * 0.0001; } }
-        public double VoltageHighWarningThreshold { get { return GetTagValue(13) * 0.0001; } }
-        public double VoltageLowWarningThreshold { get { return GetTagValue(14) * 0.0001; } }
-        public double TxBiasHighAlarmThreshold { get { return GetTagValue(15) * 0.002; } }
-        public double TxBiasLowAlarmThreshold { get { return GetTagValue(16) * 0.002; } }
-        public double TxBiasHighWarningThreshold { get { return GetTagValue(17) * 0.002; } }
-        public double TxBiasLowWarningThreshold { get { return GetTagValue(18) * 0.002; } }
-        public double TxPowerHighAlarmThreshold { get { return GetTagValue(19) * 0.0001; } }
-        public double TxPowerLowAlarmThreshold { get { return GetTagValue(20) * 0.0001; } }
-        public double TxPowerHighWarningThreshold { get { return GetTagValue(21) * 0.0001; } }
-        public double TxPowerLowWarningThreshold { get { return GetTagValue(22) * 0.0001; } }
-        public double RxPowerHighAlarmThreshold { get { return GetTagValue(23) * 0.0001; } }
-        public double RxPowerLowAlarmThreshold { get { return GetTagValue(24) * 0.0001; } }
-        public double RxPowerHighWarningThreshold { get { return GetTagValue(25) * 0.0001; } }
-        public double RxPowerLowWarningThreshold { get { return GetTagValue(26) * 0.0001; } }
+        public string VendorName
+        {
+            get { return GetStringFromTags(27, 8); }
+        }
 
-        public string VendorName { get { return GetStringFromTags(27, 8); } }
-        public string VendorPartNumber { get { return GetStringFromTags(35, 8); } }
-        public string VendorRevision { get { return GetStringFromTags(43, 2); } }
+        public string VendorPartNumber
+        {
+            get { return GetStringFromTags(35, 8); }
+        }
+
+        public string VendorRevision
+        {
+            get { return GetStringFromTags(43, 2); }
+        }
+
         /// <summary>In nm.</summary>
-        public ushort Wavelength { get { return GetTagValue(45); } }
-        public string SerialNumber { get { return GetStringFromTags(46, 8); } }
-        public string DateCode { get { return GetStringFromTags(54, 4); } }
-        public string CalveroPartNumber { get { return GetStringFromTags(58, 8); } }
-        public string CalveroSerialNumber { get { return GetStringFromTags(66, 8); } }
-        public ushort DiagType { get { return GetTagValue(74); } }
+        public ushort Wavelength
+        {
+            get { return GetTagValue(45); }
+        }
 
-        private bool ExternallyCalibrated { get { return DiagType.BitIsSet(4); } }
+        public string SerialNumber
+        {
+            get { return GetStringFromTags(46, 8); }
+        }
+
+        public string DateCode
+        {
+            get { return GetStringFromTags(54, 4); }
+        }
+
+        public string CalveroPartNumber
+        {
+            get { return GetStringFromTags(58, 8); }
+        }
+
+        public string CalveroSerialNumber
+        {
+            get { return GetStringFromTags(66, 8); }
+        }
+
+        public ushort DiagType
+        {
+            get { return GetTagValue(74); }
+        }
+
+        private bool ExternallyCalibrated
+        {
+            get { return DiagType.BitIsSet(4); }
+        }
 
         /// <summary>
         /// Applies the slope (unsigned 8.8 fixed point, at slopeIndex) and the signed offset (the

@@ -23,9 +23,24 @@ namespace Calvero.Model906.Diagnostics.Models
             set { _description = value; OnPropertyChanged("Description"); }
         }
 
-        public ushort ControlRegister { get { return GetTagValue(0); } }
-        public ushort ControlStatus { get { return GetTagValue(1); } }
-        public ushort SwitchAConfigControl { get { return GetTagValue(2); } }
-        public ushort SwitchBConfigControl { get { return GetTagValue(3); } }
+        public ushort ControlRegister
+        {
+            get { return GetTagValue(0); }
+        }
+
+        public ushort ControlStatus
+        {
+            get { return GetTagValue(1); }
+        }
+
+        public ushort SwitchAConfigControl
+        {
+            get { return GetTagValue(2); }
+        }
+
+        public ushort SwitchBConfigControl
+        {
+            get { return GetTagValue(3); }
+        }
     }
 }

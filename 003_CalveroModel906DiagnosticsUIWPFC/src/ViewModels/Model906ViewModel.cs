@@ -20,6 +20,25 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
         private string _switchRegisterNumber = "00";
         private string _switchRegisterData = "00";
 
+        private RelayCommand _closeCommand;
+        private RelayCommand _startDataRefreshCommand;
+        private RelayCommand _stopDataRefreshCommand;
+        private RelayCommand<string> _sfpEnableCommand;
+        private RelayCommand<string> _sfpDisableCommand;
+        private RelayCommand _redundantModeCommand;
+        private RelayCommand _normalModeCommand;
+        private RelayCommand _enableLinkSpeedForceCommand;
+        private RelayCommand _disableLinkSpeedForceCommand;
+        private RelayCommand _switchBootFromBootstrapCommand;
+        private RelayCommand _switchBootFromEepromCommand;
+        private RelayCommand _switchSaveConfigToEepromCommand;
+        private RelayCommand _assignSwAConfigCommand;
+        private RelayCommand _assignSwBConfigCommand;
+        private RelayCommand _readSwAConfigCommand;
+        private RelayCommand _readSwBConfigCommand;
+        private RelayCommand _writeSwAConfigCommand;
+        private RelayCommand _writeSwBConfigCommand;
+
         #endregion Fields
 
 
@@ -28,25 +47,6 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
         public Model906ViewModel(Model906 card)
         {
             _card = card;
-
-            CloseCommand = new RelayCommand(OnRequestClose);
-            StartDataRefreshCommand = new RelayCommand(() => Card.ModbusController.StartDataRefresh());
-            StopDataRefreshCommand = new RelayCommand(() => Card.ModbusController.StopDataRefresh());
-            SfpEnableCommand = new RelayCommand<string>(sfp => Card.SfpEnable(ParseSfp(sfp)));
-            SfpDisableCommand = new RelayCommand<string>(sfp => Card.SfpDisable(ParseSfp(sfp)));
-            RedundantModeCommand = new RelayCommand(() => Card.RedundantModeConfirmation());
-            NormalModeCommand = new RelayCommand(() => Card.NormalModeConfirmation());
-            EnableLinkSpeedForceCommand = new RelayCommand(() => Card.EnableLinkSpeedForce(SelectedCopperPort, SelectedLinkSpeed));
-            DisableLinkSpeedForceCommand = new RelayCommand(() => Card.DisableLinkSpeedForce(SelectedCopperPort));
-            SwitchBootFromBootstrapCommand = new RelayCommand(() => Card.TriggerSwitchBootFromBootstrapConfirmation());
-            SwitchBootFromEepromCommand = new RelayCommand(() => Card.TriggerSwitchBootFromEepromConfirmation());
-            SwitchSaveConfigToEepromCommand = new RelayCommand(() => Card.TriggerSwitchSaveCurrentConfigToEepromConfirmation());
-            AssignSwAConfigCommand = new RelayCommand(() => Card.AssignSwAConfig(SwitchRegisterNumber, SwitchRegisterData));
-            AssignSwBConfigCommand = new RelayCommand(() => Card.AssignSwBConfig(SwitchRegisterNumber, SwitchRegisterData));
-            ReadSwAConfigCommand = new RelayCommand(() => Card.ReadSwAConfig());
-            ReadSwBConfigCommand = new RelayCommand(() => Card.ReadSwBConfig());
-            WriteSwAConfigCommand = new RelayCommand(() => Card.WriteSwAConfig());
-            WriteSwBConfigCommand = new RelayCommand(() => Card.WriteSwBConfig());
         }
 
         #endregion Constructors
@@ -74,7 +74,11 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
         }
 
         public Array CopperPorts { get { return Enum.GetValues(typeof(Model906.CopperPortIdent)); } }
-        public Array LinkSpeeds { get { return Enum.GetValues(typeof(EthernetLinkSpeed)); } }
+        /// <summary>The speeds EnableLinkSpeedForce writes: 100M, 1G and, on Cu4, 2.5G.</summary>
+        public EthernetLinkSpeed[] LinkSpeeds
+        {
+            get { return new[] { EthernetLinkSpeed.Link100BaseT, EthernetLinkSpeed.Link1000BaseT, EthernetLinkSpeed.Link2500BaseT }; }
+        }
 
         public Model906.CopperPortIdent SelectedCopperPort
         {
@@ -107,25 +111,240 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
 
         #region Commands
 
-        public RelayCommand CloseCommand { get; private set; }
-        public RelayCommand StartDataRefreshCommand { get; private set; }
-        public RelayCommand StopDataRefreshCommand { get; private set; }
+        public RelayCommand CloseCommand
+        {
+            get
+            {
+                if (_closeCommand == null)
+                {
+                    _closeCommand = new RelayCommand(OnRequestClose);
+                }
+
+                return _closeCommand;
+            }
+        }
+
+        public RelayCommand StartDataRefreshCommand
+        {
+            get
+            {
+                if (_startDataRefreshCommand == null)
+                {
+                    _startDataRefreshCommand = new RelayCommand(() => Card.ModbusController.StartDataRefresh());
+                }
+
+                return _startDataRefreshCommand;
+            }
+        }
+
+        public RelayCommand StopDataRefreshCommand
+        {
+            get
+            {
+                if (_stopDataRefreshCommand == null)
+                {
+                    _stopDataRefreshCommand = new RelayCommand(() => Card.ModbusController.StopDataRefresh());
+                }
+
+                return _stopDataRefreshCommand;
+            }
+        }
+
         /// <summary>The parameter names the SFP: "SFP1" or "SFP2".</summary>
-        public RelayCommand<string> SfpEnableCommand { get; private set; }
-        public RelayCommand<string> SfpDisableCommand { get; private set; }
-        public RelayCommand RedundantModeCommand { get; private set; }
-        public RelayCommand NormalModeCommand { get; private set; }
-        public RelayCommand EnableLinkSpeedForceCommand { get; private set; }
-        public RelayCommand DisableLinkSpeedForceCommand { get; private set; }
-        public RelayCommand SwitchBootFromBootstrapCommand { get; private set; }
-        public RelayCommand SwitchBootFromEepromCommand { get; private set; }
-        public RelayCommand SwitchSaveConfigToEepromCommand { get; private set; }
-        public RelayCommand AssignSwAConfigCommand { get; private set; }
-        public RelayCommand AssignSwBConfigCommand { get; private set; }
-        public RelayCommand ReadSwAConfigCommand { get; private set; }
-        public RelayCommand ReadSwBConfigCommand { get; private set; }
-        public RelayCommand WriteSwAConfigCommand { get; private set; }
-        public RelayCommand WriteSwBConfigCommand { get; private set; }
+        public RelayCommand<string> SfpEnableCommand
+        {
+            get
+            {
+                if (_sfpEnableCommand == null)
+                {
+                    _sfpEnableCommand = new RelayCommand<string>(sfp => Card.SfpEnable(ParseSfp(sfp)));
+                }
+
+                return _sfpEnableCommand;
+            }
+        }
+
+        public RelayCommand<string> SfpDisableCommand
+        {
+            get
+            {
+                if (_sfpDisableCommand == null)
+                {
+                    _sfpDisableCommand = new RelayCommand<string>(sfp => Card.SfpDisable(ParseSfp(sfp)));
+                }
+
+                return _sfpDisableCommand;
+            }
+        }
+
+        public RelayCommand RedundantModeCommand
+        {
+            get
+            {
+                if (_redundantModeCommand == null)
+                {
+                    _redundantModeCommand = new RelayCommand(() => Card.RedundantModeConfirmation());
+                }
+
+                return _redundantModeCommand;
+            }
+        }
+
+        public RelayCommand NormalModeCommand
+        {
+            get
+            {
+                if (_normalModeCommand == null)
+                {
+                    _normalModeCommand = new RelayCommand(() => Card.NormalModeConfirmation());
+                }
+
+                return _normalModeCommand;
+            }
+        }
+
+        public RelayCommand EnableLinkSpeedForceCommand
+        {
+            get
+            {
+                if (_enableLinkSpeedForceCommand == null)
+                {
+                    _enableLinkSpeedForceCommand = new RelayCommand(() => Card.EnableLinkSpeedForce(SelectedCopperPort, SelectedLinkSpeed));
+                }
+
+                return _enableLinkSpeedForceCommand;
+            }
+        }
+
+        public RelayCommand DisableLinkSpeedForceCommand
+        {
+            get
+            {
+                if (_disableLinkSpeedForceCommand == null)
+                {
+                    _disableLinkSpeedForceCommand = new RelayCommand(() => Card.DisableLinkSpeedForce(SelectedCopperPort));
+                }
+
+                return _disableLinkSpeedForceCommand;
+            }
+        }
+
+        public RelayCommand SwitchBootFromBootstrapCommand
+        {
+            get
+            {
+                if (_switchBootFromBootstrapCommand == null)
+                {
+                    _switchBootFromBootstrapCommand = new RelayCommand(() => Card.TriggerSwitchBootFromBootstrapConfirmation());
+                }
+
+                return _switchBootFromBootstrapCommand;
+            }
+        }
+
+        public RelayCommand SwitchBootFromEepromCommand
+        {
+            get
+            {
+                if (_switchBootFromEepromCommand == null)
+                {
+                    _switchBootFromEepromCommand = new RelayCommand(() => Card.TriggerSwitchBootFromEepromConfirmation());
+                }
+
+                return _switchBootFromEepromCommand;
+            }
+        }
+
+        public RelayCommand SwitchSaveConfigToEepromCommand
+        {
+            get
+            {
+                if (_switchSaveConfigToEepromCommand == null)
+                {
+                    _switchSaveConfigToEepromCommand = new RelayCommand(() => Card.TriggerSwitchSaveCurrentConfigToEepromConfirmation());
+                }
+
+                return _switchSaveConfigToEepromCommand;
+            }
+        }
+
+        public RelayCommand AssignSwAConfigCommand
+        {
+            get
+            {
+                if (_assignSwAConfigCommand == null)
+                {
+                    _assignSwAConfigCommand = new RelayCommand(() => Card.AssignSwAConfig(SwitchRegisterNumber, SwitchRegisterData));
+                }
+
+                return _assignSwAConfigCommand;
+            }
+        }
+
+        public RelayCommand AssignSwBConfigCommand
+        {
+            get
+            {
+                if (_assignSwBConfigCommand == null)
+                {
+                    _assignSwBConfigCommand = new RelayCommand(() => Card.AssignSwBConfig(SwitchRegisterNumber, SwitchRegisterData));
+                }
+
+                return _assignSwBConfigCommand;
+            }
+        }
+
+        public RelayCommand ReadSwAConfigCommand
+        {
+            get
+            {
+                if (_readSwAConfigCommand == null)
+                {
+                    _readSwAConfigCommand = new RelayCommand(() => Card.ReadSwAConfig());
+                }
+
+                return _readSwAConfigCommand;
+            }
+        }
+
+        public RelayCommand ReadSwBConfigCommand
+        {
+            get
+            {
+                if (_readSwBConfigCommand == null)
+                {
+                    _readSwBConfigCommand = new RelayCommand(() => Card.ReadSwBConfig());
+                }
+
+                return _readSwBConfigCommand;
+            }
+        }
+
+        public RelayCommand WriteSwAConfigCommand
+        {
+            get
+            {
+                if (_writeSwAConfigCommand == null)
+                {
+                    _writeSwAConfigCommand = new RelayCommand(() => Card.WriteSwAConfig());
+                }
+
+                return _writeSwAConfigCommand;
+            }
+        }
+
+        public RelayCommand WriteSwBConfigCommand
+        {
+            get
+            {
+                if (_writeSwBConfigCommand == null)
+                {
+                    _writeSwBConfigCommand = new RelayCommand(() => Card.WriteSwBConfig());
+                }
+
+                return _writeSwBConfigCommand;
+            }
+        }
 
         #endregion Commands
 
