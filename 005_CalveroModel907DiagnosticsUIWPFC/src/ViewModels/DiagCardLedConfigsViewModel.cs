@@ -4,26 +4,26 @@ using MvvmFoundation.Wpf;
 
 namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
 {
-    /// <summary>
-    /// The LED configurations of the onboard card, by group, as the LED editor edits them.
-    /// </summary>
-    public class DiagCardLedConfigsViewModel : ObservableObject
+  /// <summary>
+  /// The LED configurations of the onboard card, by group, as the LED editor edits them.
+  /// </summary>
+  public class DiagCardLedConfigsViewModel : ObservableObject
+  {
+    private Dictionary<LedGroup, List<DiagCardLedConfig>> _ledConfigs;
+
+    public DiagCardLedConfigsViewModel(Dictionary<LedGroup, List<DiagCardLedConfig>> ledConfigs)
     {
-        private Dictionary<LedGroup, List<DiagCardLedConfig>> _ledConfigs;
-
-        public DiagCardLedConfigsViewModel(Dictionary<LedGroup, List<DiagCardLedConfig>> ledConfigs)
-        {
-            _ledConfigs = ledConfigs;
-        }
-
-        public Dictionary<LedGroup, List<DiagCardLedConfig>> LedConfigs
-        {
-            get { return _ledConfigs; }
-            set
-            {
-                _ledConfigs = value;
-                RaisePropertyChanged("LedConfigs");
-            }
-        }
+      _ledConfigs = ledConfigs;
     }
+
+    public Dictionary<LedGroup, List<DiagCardLedConfig>> LedConfigs
+    {
+      get { return _ledConfigs; }
+      set
+      {
+        _ledConfigs = value;
+        RaisePropertyChanged("LedConfigs");
+      }
+    }
+  }
 }
