@@ -41,8 +41,6 @@ namespace Calvero.Utilities
                 : ((uint)data.ToUInt16(offset + 2, false) << 16) | data.ToUInt16(offset, false);
         }
 
-        public static uint ToUInt32(this byte[] data, uint offset) { return data.ToUInt32(offset, true); }
-
         /// <summary>The IEEE 754 single at offset.</summary>
         public static float ToSingle(this byte[] data, uint offset, bool bigEndian)
         {

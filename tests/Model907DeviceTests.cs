@@ -34,10 +34,6 @@ namespace Calvero.Tests
                 Assert.IsType(row.Type, fpga);
                 Assert.Equal(row.Id, fpga.Id);
                 Assert.Equal(row.Version.ToString("X2"), fpga.Version);
-                Assert.Equal("SN" + row.Address.ToString("X2"), fpga.SerialNumber);
-                Assert.Equal("20240611", fpga.DateCode);
-                Assert.Equal("907" + row.Address.ToString("X2"), fpga.AssemblyNumber);
-                Assert.Equal("PCB907R3", fpga.PcbNumber);
                 row.Check(fpga);
             }
 

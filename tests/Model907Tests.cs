@@ -78,7 +78,7 @@ namespace Calvero.Tests
             var remote = Model.DiagMasterCards.Single(c => c.LinkSide == LinkSide.Remote);
             Assert.IsType<Fpga907E2>(console.Fpga);
             Assert.Equal("B2", console.Fpga.Version);
-            Assert.Equal("E20001234", console.Fpga.SerialNumber);
+            Assert.Equal("E20001234", ((Fpga907E2)console.Fpga).SerialNumber);
             Assert.IsType<Fpga907E3>(remote.Fpga);
             Assert.True(console.SfpDetected && remote.SfpDetected);
             Assert.Equal("CALVERO OPTICS  ", console.Sfp.VendorName);

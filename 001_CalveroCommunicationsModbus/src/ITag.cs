@@ -7,6 +7,5 @@ namespace Calvero.Communications.Modbus
     {
         ushort Address { get; }
         ushort Value { get; set; }
-        string Description { get; set; }
     }
 }

@@ -7,13 +7,5 @@ namespace Calvero.Model907.Diagnostics.Models
     /// </summary>
     public interface ICard : INotifyPropertyChanged
     {
-        string Description { get; }
-        LinkSide LinkSide { get; }
-        string DetectedCardDescription { get; }
-
-        /// <summary>
-        /// Reads the card's devices again; with detectedDevicesOnly only those already detected.
-        /// </summary>
-        bool RefreshData(bool detectedDevicesOnly);
     }
 }

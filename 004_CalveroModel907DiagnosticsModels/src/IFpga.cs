@@ -9,10 +9,6 @@ namespace Calvero.Model907.Diagnostics.Models
     {
         FpgaId Id { get; }
         string Version { get; }
-        string SerialNumber { get; }
-        string DateCode { get; }
-        string AssemblyNumber { get; }
-        string PcbNumber { get; }
 
         /// <summary>
         /// Writes bytes to the chip from a start register; set from the device's I2CDeviceConfig.
