@@ -47,6 +47,24 @@ namespace Calvero.Tests
         }
 
         [Fact]
+        public void ARefusedChunkEndsItsBlockForThePassAndLeavesItsTags()
+        {
+            // 49900-50009: the first chunk of 100 is read, the second lies past the card's bank.
+            var block = Enumerable.Range(0, 110).Select(i => (ITag)new ModbusTag((ushort)(49900 + i), MBRegType.Holding) { Value = 9 }).ToList();
+            var single = new ModbusTag(40003, MBRegType.Holding);
+            _card[40003] = 0xBEEF;
+            _controller.TagGroups = new[] { new TagGroup("past the bank", block), new TagGroup(new ITag[] { single }) };
+            var refreshed = new ManualResetEvent(false);
+            _controller.DataRefreshComplete += (s, e) => refreshed.Set();
+
+            Assert.True(_controller.StartDataRefresh());
+            Assert.True(refreshed.WaitOne(5000));
+
+            Assert.Equal(0xBEEF, single.Value);
+            Assert.All(block, t => Assert.Equal(9, t.Value));
+        }
+
+        [Fact]
         public void WriteHoldingRegisterChangesTheCardAndIsCounted()
         {
             Assert.True(_controller.WriteHoldingRegister(new ModbusTag(40010, MBRegType.Holding), 1234));

@@ -44,6 +44,7 @@ namespace Calvero.Communications.Modbus
 
         private ModbusTcpClient _mbClient;
         private Thread _dataRefreshThread;
+        private Thread _stoppingThread;
         /// <summary>
         /// Set by the caller's thread and read by the refresh thread on every block and chunk, so a
         /// stop is seen without taking a lock.
@@ -231,15 +232,13 @@ namespace Calvero.Communications.Modbus
                         StatKeeper.NumCommandsFailed++;
                         StatKeeper.AddExceptionCode(exceptionCode);
                         OnModbusExceptionCodeReceived(exceptionCode);
-                        // The chunk position is not advanced, so the same chunk is requested again
-                        // until it succeeds or refresh is halted. Each attempt counts as a sent
-                        // command.
-                        continue;
+                        // The rest of the block is skipped for this pass and its tags keep their
+                        // last values. Each attempt counts as a sent command.
+                        break;
                     }
 
-                    // This runs after every chunk, so tags whose chunk has not arrived yet are
-                    // mapped from bytes that still hold zero.
-                    MapDataToRegisters(block, blockData);
+                    // This runs only after the last chunk, so every tag is mapped from read data.
+                    if (refreshCount == numToRead) MapDataToRegisters(block, blockData);
 
                     refreshCount -= numToRead;
                     minAddress += (ushort)numToRead;
@@ -307,6 +306,11 @@ namespace Calvero.Communications.Modbus
         public bool StartDataRefresh()
         {
             if (_dataRefreshThread != null) return false;
+            if (_stoppingThread != null)
+            {
+                if (!_stoppingThread.Join(_mbClient.Timeout)) return false;
+                _stoppingThread = null;
+            }
 
             // Cleared before the thread starts, otherwise a flag left over from the last stop
             // would end the new loop on its first check.
@@ -328,8 +332,8 @@ namespace Calvero.Communications.Modbus
 
             _haltDataRefresh = true;
             // Waits at most one client timeout. The reference is cleared even if the thread has
-            // not finished by then.
-            _dataRefreshThread.Join(_mbClient.Timeout);
+            // not finished by then; the next start waits for such a thread first.
+            if (!_dataRefreshThread.Join(_mbClient.Timeout)) _stoppingThread = _dataRefreshThread;
             _dataRefreshThread = null;
 
             OnDataRefreshStopped();
