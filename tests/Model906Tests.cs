@@ -105,6 +105,9 @@ namespace Calvero.Tests
             Refresh();
             Assert.True(_model.DisableLinkSpeedForce(Model906.CopperPortIdent.Cu4));
             Assert.Equal(0x00A2, _card[40175]);
+            Assert.Throws<ArgumentOutOfRangeException>(() => _model.EnableLinkSpeedForce(Model906.CopperPortIdent.Cu5, EthernetLinkSpeed.Link100BaseT));
+            Assert.Throws<ArgumentOutOfRangeException>(() => _model.DisableLinkSpeedForce(Model906.CopperPortIdent.Cu5));
+            Assert.Equal(0x00A2, _card[40175]);
         }
 
         [Fact]

@@ -191,12 +191,10 @@ namespace Calvero.Model906.Diagnostics
                     portBitNumber= 7;
                     break;
                 case Model906.CopperPortIdent.Cu5:
-                    // Cu5 maps to bit 4, the same bit number as Cu1. A caller using both ports on
-                    // register 40175 would be changing the same bit.
-                    portBitNumber = 4;
-                    break;
+                    // Cu5 has no speed bit in register 40175.
+                    throw new ArgumentOutOfRangeException("port", "Unsupported copper port specified.");
                 default:
-                    // Only Cu1 to Cu5 are mapped. Any other value throws, so EnableLinkSpeedForce
+                    // Only Cu1 to Cu4 are mapped. Any other value throws, so EnableLinkSpeedForce
                     // and DisableLinkSpeedForce throw before writing anything.
                     throw new ArgumentOutOfRangeException("port", "Unsupported copper port specified.");
             }
@@ -225,9 +223,8 @@ namespace Calvero.Model906.Diagnostics
                     portBitNumber = 3;
                     break;
                 case Model906.CopperPortIdent.Cu5:
-                    // Cu5 maps to bit 0, the same bit number as Cu1.
-                    portBitNumber = 0;
-                    break;
+                    // Cu5 has no enable bit in register 40175.
+                    throw new ArgumentOutOfRangeException("port", "Unsupported copper port specified.");
                 default:
                     throw new ArgumentOutOfRangeException("port", "Unsupported copper port specified.");
             }
@@ -750,7 +747,7 @@ namespace Calvero.Model906.Diagnostics
                 int portBitNumber = GetLinkSpeedForceBitNum(port);
                 int enableBitNumber = GetLinkSpeedForceEnableBitNum(port);
 
-                // Any speed other than 100BaseT sets the speed bit. On Cu1 to Cu3 and Cu5, a 2.5G
+                // Any speed other than 100BaseT sets the speed bit. On Cu1 to Cu3, a 2.5G
                 // request is therefore written the same as 1G.
                 if (linkSpeed == EthernetLinkSpeed.Link100BaseT)
                     switchALinkSpeedModeControlBitsReg = ByteExtensions.ClearBit(switchALinkSpeedModeControlBitsReg, portBitNumber);

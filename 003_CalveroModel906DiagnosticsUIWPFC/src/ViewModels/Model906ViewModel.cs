@@ -73,7 +73,11 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
             set { _description = value; RaisePropertyChanged("Description"); }
         }
 
-        public Array CopperPorts { get { return Enum.GetValues(typeof(Model906.CopperPortIdent)); } }
+        /// <summary>The ports with force bits in register 40175: Cu1 to Cu4.</summary>
+        public Model906.CopperPortIdent[] CopperPorts
+        {
+            get { return new[] { Model906.CopperPortIdent.Cu1, Model906.CopperPortIdent.Cu2, Model906.CopperPortIdent.Cu3, Model906.CopperPortIdent.Cu4 }; }
+        }
         /// <summary>The speeds EnableLinkSpeedForce writes: 100M, 1G and, on Cu4, 2.5G.</summary>
         public EthernetLinkSpeed[] LinkSpeeds
         {
