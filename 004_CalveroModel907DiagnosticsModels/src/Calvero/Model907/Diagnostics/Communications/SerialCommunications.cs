@@ -289,6 +289,7 @@ namespace Calvero.Model907.Diagnostics.Communications
         /// <returns><c>True</c> if the command was sent successfully.</returns>
         public virtual bool SendCommand(byte[] command, ref byte[] response)
         {
+            bool started = false;
             try
             {
                 String whyNot;
@@ -299,6 +300,7 @@ namespace Calvero.Model907.Diagnostics.Communications
                 }
 
                 this.TransferInProgress = true;
+                started = true;
                 OnTransferStarted();
 
                 // Drops stale unsolicited bytes so the echo and response reads start at the first
@@ -348,7 +350,10 @@ namespace Calvero.Model907.Diagnostics.Communications
                 // followed by TransferComplete, and denial also raises TransferComplete without a
                 // start.
                 OnTransferComplete();
-                this.TransferInProgress = false;
+                if (started)
+                {
+                    this.TransferInProgress = false;
+                }
             }
         }
         #endregion
