@@ -142,7 +142,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return new AnalogTag("Downlink C-R Loss", "dB")
                 {
                     HighAlarm = SfpCon.TxPwr.HighAlarm - SfpRem.RxPwr.LowAlarm,
-                    HighWarning = SfpCon.TxPwr.LowAlarm - SfpRem.RxPwr.LowWarning,
+                    HighWarning = SfpCon.TxPwr.HighWarning - SfpRem.RxPwr.LowWarning,
                     Measured = SfpCon.TxPwr.Measured - SfpRem.RxPwr.Measured,
                     LowWarning = SfpCon.TxPwr.HighAlarm - SfpRem.RxPwr.HighWarning,
                     LowAlarm = SfpCon.TxPwr.HighAlarm - SfpRem.RxPwr.HighAlarm
@@ -164,7 +164,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return new AnalogTag("Uplink R-C Loss", "dB")
                 {
                     HighAlarm = SfpRem.TxPwr.HighAlarm - SfpCon.RxPwr.LowAlarm,
-                    HighWarning = SfpRem.TxPwr.LowAlarm - SfpCon.RxPwr.LowWarning,
+                    HighWarning = SfpRem.TxPwr.HighWarning - SfpCon.RxPwr.LowWarning,
                     Measured = SfpRem.TxPwr.Measured - SfpCon.RxPwr.Measured,
                     LowWarning = SfpRem.TxPwr.HighAlarm - SfpCon.RxPwr.HighWarning,
                     LowAlarm = SfpRem.TxPwr.HighAlarm - SfpCon.RxPwr.HighAlarm
