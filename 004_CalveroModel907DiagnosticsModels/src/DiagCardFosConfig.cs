@@ -270,13 +270,14 @@ namespace Calvero.Model907.Diagnostics.Models
         /// <returns>A cloned object</returns>
         public object Clone(bool doDeepCopy)
         {
-            // A deep copy builds a fresh instance and copies only the raw bytes into it.
-            // ConfigByte and WriteData-style state are not carried over, so the clone's config
-            // byte starts at zero.
+            // A deep copy builds a fresh instance and copies the raw bytes into it.
+            // The config byte is carried over as well, so the clone keeps the configured
+            // switching mode.
             if (doDeepCopy)
             {
                 var clonedItem = new DiagCardFosConfig();
                 Array.Copy(_rawData[Main], clonedItem[Main], _rawData[Main].Length);
+                clonedItem.cfgNum = cfgNum;
                 return clonedItem;
             }
 
