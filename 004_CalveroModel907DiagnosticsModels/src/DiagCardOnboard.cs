@@ -198,19 +198,23 @@ namespace Calvero.Model907.Diagnostics.Models
         public string I2cSpeed
         {
             // This is recomputed on every read from the current FirmwareVersion and
-            // SystemConfiguration. Both must parse, or the result is "NA". With version 26 or
-            // later, bit 1 of the configuration byte selects "400" over "100". Below 26 it is
-            // always "100". SystemConfiguration is only read for version 26 and up, so it is
-            // empty, and this returns "NA", until that has happened.
+            // SystemConfiguration. The version must parse, and from 26 on the configuration too,
+            // or the result is "NA". With version 26 or later, bit 1 of the configuration byte
+            // selects "400" over "100". Below 26 it is always "100". SystemConfiguration is only
+            // read for version 26 and up, so for those versions it is empty, and this returns
+            // "NA", until that has happened.
             get {
                 _i2cSpeed = "NA";
                 int numericFirmwareVersion;
                 byte numericSystemConfiguration;
-                if (int.TryParse(FirmwareVersion, out numericFirmwareVersion) && byte.TryParse(SystemConfiguration, out numericSystemConfiguration))
+                if (int.TryParse(FirmwareVersion, out numericFirmwareVersion))
                 {
                     if (numericFirmwareVersion >= 26)
                     {
-                        _i2cSpeed = numericSystemConfiguration.BitIsSet(1) ? "400" : "100";
+                        if (byte.TryParse(SystemConfiguration, out numericSystemConfiguration))
+                        {
+                            _i2cSpeed = numericSystemConfiguration.BitIsSet(1) ? "400" : "100";
+                        }
                     }
                     else
                     {
