@@ -231,9 +231,13 @@ namespace Calvero.Model907.Diagnostics.Models
             if (doDeepCopy)
             {
                 DiagCardSystemConfig retVal = new DiagCardSystemConfig();
-                // The deep copy carries only the raw Main buffer; the I2C address, start index,
-                // mux and data strings stay null in the new instance.
+                // The deep copy carries the raw Main buffer and the I2C address, start index,
+                // mux and data strings.
                 Array.Copy(_rawData[Main], retVal[Main], _rawData[Main].Length);
+                retVal._i2CAddress = _i2CAddress;
+                retVal._startByteIndex = _startByteIndex;
+                retVal._muxNumAddressCtrl = _muxNumAddressCtrl;
+                retVal._dataToWrite = _dataToWrite;
 
                 return retVal;
             }
