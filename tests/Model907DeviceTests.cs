@@ -110,6 +110,10 @@ namespace Calvero.Tests
             Assert.Equal(0x20, Card.Device(0x28)[0xDE]);
             Assert.Equal(0x01, Card.Device(0x10)[0xDF]);
             Assert.Equal(0x20, Card.Device(0x74)[0xF1]);
+            Assert.True(e2.WriteSwSetting(1, 6, true));                     // a second pin keeps the first
+            Assert.True(e3.WriteSwSetting(2, 1, true));
+            Assert.Equal(0x60, Card.Device(0x28)[0xDE]);
+            Assert.Equal(0x03, Card.Device(0x10)[0xDF]);
             Assert.True(e2.SaveAllSwSettings());                            // 0xDB bits 3 and 4 pulsed
             Assert.Equal(0x00, Card.Device(0x28)[0xDB]);
             Assert.True(e3.WriteSwitchTakeover(false));                     // 0xDD bit 0: on-board switches take over

@@ -768,13 +768,13 @@ namespace Calvero.Model907.Diagnostics.Models {
       }
 
       /// <summary>
-      /// This is the only E property that reads register 144 directly, and bit 5 is inverted here.
+      /// This is the only E property that reads register 144 directly, with bit 5 read as stored.
       /// The other E properties read the copied PHY block, so they are current only after PhyStatus
       /// has been read.
       /// </summary>
       public List<bool> PhySettingsControlActiveE {
          get {
-             _phySettingsControlActiveE[0] = !_rawData[Main][PortConfigEepromStatusReg].BitIsSet(5);
+             _phySettingsControlActiveE[0] = _rawData[Main][PortConfigEepromStatusReg].BitIsSet(5);
              return _phySettingsControlActiveE;
          }
          set {
@@ -1089,7 +1089,11 @@ namespace Calvero.Model907.Diagnostics.Models {
                          ? (_rawData[Main][(int) regAddress].SetBit(swPinNum))
                          : (_rawData[Main][(int) regAddress].ClearBit(swPinNum));
 
-          return WriteData((byte) regAddress, new[] {writeData});
+          var result = WriteData((byte) regAddress, new[] {writeData});
+          if (result) {
+             _rawData[Main][(int) regAddress] = writeData;
+          }
+          return result;
       }
 
       /// <summary>
@@ -1680,8 +1684,8 @@ namespace Calvero.Model907.Diagnostics.Models {
       /// Writes the factory configuration in a fixed order: SW1 bits, the save of the switch
       /// settings, the four serial delays, the four terminators, the video clamp, switch takeover,
       /// and then the extended-settings save. cardMode must be 1, 2 or 3; any other value throws
-      /// after bits 0 and 1 of SW1 have already been written. The results of the individual steps
-      /// are not checked, and the method returns true whenever nothing throws.
+      /// after bits 0 and 1 of SW1 have already been written. Every step runs, and the method
+      /// returns true only if all of them reported success.
       /// </summary>
       public bool FactoryDefaultCardConfiguration(int cardMode) {
          if (WriteData == null) {
@@ -1709,27 +1713,28 @@ namespace Calvero.Model907.Diagnostics.Models {
          const bool ignoreCvbVal = false;
 
          const bool swSwTkOvrPin = false;
+         bool allOk = true;
 
          // SW1 bit 0 clear is what IsConsole reads as console, so the console end gets 0 and the
          // remote end gets 1. This keeps the card end the same across a reset.
          if (IsConsole) {
-             WriteSwSetting(1, serCh1Num, false);
+             allOk &= WriteSwSetting(1, serCh1Num, false);
          }
          else {
-             WriteSwSetting(1, serCh1Num, true);
+             allOk &= WriteSwSetting(1, serCh1Num, true);
          }
-         WriteSwSetting(1, serCh2Num, false);
+         allOk &= WriteSwSetting(1, serCh2Num, false);
          // cardMode selects SW1 bits 2 and 3: mode 1 = 0 and 0, mode 2 = 0 and 1, mode 3 = 1 and
          // 0.
          switch (cardMode) {
-             case 1: WriteSwSetting(1, serCh3Num, false);
-                   WriteSwSetting(1, serCh4Num, false);
+             case 1: allOk &= WriteSwSetting(1, serCh3Num, false);
+                   allOk &= WriteSwSetting(1, serCh4Num, false);
                    break;
-             case 2: WriteSwSetting(1, serCh3Num, false);
-                   WriteSwSetting(1, serCh4Num, true);
+             case 2: allOk &= WriteSwSetting(1, serCh3Num, false);
+                   allOk &= WriteSwSetting(1, serCh4Num, true);
                    break;
-             case 3: WriteSwSetting(1, serCh3Num, true);
-                   WriteSwSetting(1, serCh4Num, false);
+             case 3: allOk &= WriteSwSetting(1, serCh3Num, true);
+                   allOk &= WriteSwSetting(1, serCh4Num, false);
                    break;
              default:
                 throw new ArgumentOutOfRangeException("cardMode", "Invalid Card Mode Number specified. [" + cardMode + "]");
@@ -1737,31 +1742,31 @@ namespace Calvero.Model907.Diagnostics.Models {
          // SW1 bits 4 to 7 are cleared. With bits 6 and 7 both clear, CardConfigSummary reports
          // Ethernet auto-negotiation, and with bit 5 clear the programmable serial delay is
          // reported as not used.
-         WriteSwSetting(1, 4, false);           //Pin 4
-         WriteSwSetting(1, 5, false);           //Pin 5
-         WriteSwSetting(1, 6, false);           //Pin 6
-         WriteSwSetting(1, 7, false);           //Pin 7
+         allOk &= WriteSwSetting(1, 4, false);           //Pin 4
+         allOk &= WriteSwSetting(1, 5, false);           //Pin 5
+         allOk &= WriteSwSetting(1, 6, false);           //Pin 6
+         allOk &= WriteSwSetting(1, 7, false);           //Pin 7
          // The switch bits are saved to EEPROM before the delay and terminator writes, so a
          // failure later in the sequence does not undo the saved switch settings.
-         SaveAllSwSettings();
-         WriteSerChProgrammableDelay(serCh1TermNum, delayValue);
-         WriteSerChProgrammableDelay(serCh2TermNum, delayValue);
-         WriteSerChProgrammableDelay(serCh3TermNum, delayValue);
-         WriteSerChProgrammableDelay(serCh4TermNum, delayValue);
-         WriteSerChTerminator(serCh1TermNum, serChTermValue);
-         WriteSerChTerminator(serCh2TermNum, serChTermValue);
-         WriteSerChTerminator(serCh3TermNum, serChTermValue);
-         WriteSerChTerminator(serCh4TermNum, serChTermValue);
+         allOk &= SaveAllSwSettings();
+         allOk &= WriteSerChProgrammableDelay(serCh1TermNum, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh2TermNum, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh3TermNum, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh4TermNum, delayValue);
+         allOk &= WriteSerChTerminator(serCh1TermNum, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh2TermNum, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh3TermNum, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh4TermNum, serChTermValue);
          // Passing false sets bit 1 of register 221, because WriteIgnoreVideoClamp inverts its
          // argument.
-         WriteIgnoreVideoClamp(ignoreCvbVal);
+         allOk &= WriteIgnoreVideoClamp(ignoreCvbVal);
 
          // Passing false sets bit 0 of register 221, which SwitchTakeoverSelected reads.
-         WriteSwitchTakeover(swSwTkOvrPin);
+         allOk &= WriteSwitchTakeover(swSwTkOvrPin);
          // This one save stores the terminator, clamp and takeover bits written above, because all
          // of them live in register 221 and are stored through bit 2 of register 219.
-         SaveExtendedSettings();
-         return true;
+         allOk &= SaveExtendedSettings();
+         return allOk;
       }
 
 
