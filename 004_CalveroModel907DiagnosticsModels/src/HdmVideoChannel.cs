@@ -14,7 +14,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// </summary>
         public enum HdmVideoFormat
         {
-            [System.ComponentModel.Description("Unknown Video Format")]
+            [System.ComponentModel.Description("576i50")]
             i576_50,
 
             [System.ComponentModel.Description("486i60")]
