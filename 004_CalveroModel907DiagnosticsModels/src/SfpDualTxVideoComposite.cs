@@ -117,7 +117,7 @@ namespace Calvero.Model907.Diagnostics.Models
             set { }
         }
 
-        [Category("Video"), Description("SFP Deserializer Lock. Ch1 = Table A2, Byte[190]."), DisplayName("SFP Deserializer Lock")]
+        [Category("Video"), Description("SFP Deserializer Lock. Ch1 = Table A2, Byte[191]."), DisplayName("SFP Deserializer Lock")]
         public bool VideoActiveCh1
         {
             // Channel 1 is read from table A2 and channel 2 from table B2, at the same byte and
@@ -126,7 +126,7 @@ namespace Calvero.Model907.Diagnostics.Models
             set { }
         }
 
-        [Category("Video"), Description("SFP Deserializer Lock. Ch2 = Table B2, Byte[190]."), DisplayName("SFP Deserializer Lock")]
+        [Category("Video"), Description("SFP Deserializer Lock. Ch2 = Table B2, Byte[191]."), DisplayName("SFP Deserializer Lock")]
         public bool VideoActiveCh2
         {
             get { return _rawData[B2][191].BitIsSet(0); }
