@@ -184,23 +184,22 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
     }
 
     /// <summary>
-    /// CanSave is true only when all five texts parse. It uses IPAddress.TryParse, which is looser
-    /// than ValidateIPAddress, so CanSave can be true while a field still shows a validation error,
-    /// for example "10.1" or an IPv6 address.
+    /// CanSave is true only when all five texts pass ValidateIPAddress, the same check that
+    /// the validation indexer uses.
     /// </summary>
     private bool CheckCanSave()
     {
       IPAddress ipScratch;
 
-      if (!IPAddress.TryParse(_ipText, out ipScratch))
+      if (ValidateIPAddress(_ipText, out ipScratch) != null)
         return CanSave = false;
-      if (!IPAddress.TryParse(_subnetMaskText, out ipScratch))
+      if (ValidateIPAddress(_subnetMaskText, out ipScratch) != null)
         return CanSave = false;
-      if (!IPAddress.TryParse(_gatewayText, out ipScratch))
+      if (ValidateIPAddress(_gatewayText, out ipScratch) != null)
         return CanSave = false;
-      if (!IPAddress.TryParse(_primaryDnsText, out ipScratch))
+      if (ValidateIPAddress(_primaryDnsText, out ipScratch) != null)
         return CanSave = false;
-      if (!IPAddress.TryParse(_secondaryDnsText, out ipScratch))
+      if (ValidateIPAddress(_secondaryDnsText, out ipScratch) != null)
         return CanSave = false;
 
       CanSave = true;
