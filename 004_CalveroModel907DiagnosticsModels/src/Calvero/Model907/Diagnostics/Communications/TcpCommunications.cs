@@ -292,6 +292,7 @@ namespace Calvero.Model907.Diagnostics.Communications
         /// <returns><c>True</c> if the command was completed successfully.</returns>
         public virtual bool SendCommand(byte[] command, ref byte[] response)
         {
+            bool started = false;
             try
             {
                 var permission = CheckNewCommandOk();
@@ -324,6 +325,7 @@ namespace Calvero.Model907.Diagnostics.Communications
                 }
 
                 this.TransferInProgress = true;
+                started = true;
                 OnTransferStarted();
 
                 // Writes the whole command in one call, which blocks until sent or SendTimeout
@@ -370,7 +372,10 @@ namespace Calvero.Model907.Diagnostics.Communications
                 // TransferComplete is raised before TransferInProgress is cleared, so handlers
                 // still see the transfer as running.
                 OnTransferComplete();
-                this.TransferInProgress = false;
+                if (started)
+                {
+                    this.TransferInProgress = false;
+                }
             }
         }
         #endregion
