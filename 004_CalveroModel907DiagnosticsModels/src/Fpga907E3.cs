@@ -1293,9 +1293,9 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                // Inverted relative to PhySettingsControlActive: this property reports true when
-                // bit 5 of the saved register 0x90 is clear.
-                _phySettingsControlActiveE[0] = !(_rawData[Main][PortConfigEepromStatusReg].BitIsSet(5));
+                // Bit 5 of the saved register 0x90, read as stored, like bit 5 of 0xF0 in
+                // PhySettingsControlActive.
+                _phySettingsControlActiveE[0] = _rawData[Main][PortConfigEepromStatusReg].BitIsSet(5);
                 return _phySettingsControlActiveE;
             }
             set { }
@@ -1750,13 +1750,18 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             // The byte is rebuilt from the last copy read from the card, and the whole byte is
-            // written back. Any other bit in that register takes its value from that copy, so a
-            // bit changed on the card since the last read is overwritten.
+            // written back. A successful write updates that copy, so consecutive calls keep each
+            // other's bits; a bit changed on the card since the last read is overwritten.
             writeByteData = (swState)
                                ? _rawData[Main][writeRegNum].SetBit(writeBitPosition)
                                : _rawData[Main][writeRegNum].ClearBit(writeBitPosition);
 
-            return WriteData(writeRegNum, new byte[] { writeByteData });
+            var result = WriteData(writeRegNum, new byte[] { writeByteData });
+            if (result)
+            {
+                _rawData[Main][writeRegNum] = writeByteData;
+            }
+            return result;
         }
 
         /// <summary>
@@ -3008,17 +3013,18 @@ namespace Calvero.Model907.Diagnostics.Models
 
             var backplaneHighSampleRate = false;
             var backplaneHalfDuplex = false;
+            bool allOk = true;
 
             // Set card Config to default Dip SW Settings
             if (IsConsole)
             {
-                WriteSwSetting(1, dipPinTargetCardEnd, false); // 0 is a console card
+                allOk &= WriteSwSetting(1, dipPinTargetCardEnd, false); // 0 is a console card
             }
             else
             {
-                WriteSwSetting(1, dipPinTargetCardEnd, true);
+                allOk &= WriteSwSetting(1, dipPinTargetCardEnd, true);
             }
-            WriteSwSetting(1, dipPinTargetFpgaTakeover, false); // 0 enables HW takeover
+            allOk &= WriteSwSetting(1, dipPinTargetFpgaTakeover, false); // 0 enables HW takeover
 
             // An unknown cardMode throws only after bits 0 and 1 of DIP switch 1 have already been
             // written.
@@ -3026,57 +3032,55 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 case 1: // Local CTRL
                     {
-                        WriteSwSetting(1, dipPinTargetFactorySetting1, false);
-                        WriteSwSetting(1, dipPinTargetFactorySetting2, false);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, false);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, false);
                         
                         break;
                     }
                 case 2: // Passive
                     {
-                        WriteSwSetting(1, dipPinTargetFactorySetting1, false);
-                        WriteSwSetting(1, dipPinTargetFactorySetting2, true);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, false);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, true);
 
                         break;
                     }
                 case 3: // Enet/SLV CLOCK
                     {
-                        WriteSwSetting(1, dipPinTargetFactorySetting1, true);
-                        WriteSwSetting(1, dipPinTargetFactorySetting2, false);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, true);
+                        allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, false);
                         break;
                     }
                 default:
                     throw new ArgumentOutOfRangeException("cardMode", "Invalid Card Mode Number specified. [" + cardMode.ToString() + "]");
             }
-            WriteSwSetting(1, dipPinTargetFactorySetting3, false);
-            WriteSwSetting(1, dipPinTargetFactorySetting4, false);
-            WriteSwSetting(1, dipPinTargetFactorySetting5, false);
-            WriteSwSetting(1, dipPinTargetFactorySetting6, false);
-            // None of the results from here on are checked. The method returns true whenever no
-            // exception is thrown, even if individual writes or verifications fail.
-            SaveAllSwSettings();
+            allOk &= WriteSwSetting(1, dipPinTargetFactorySetting3, false);
+            allOk &= WriteSwSetting(1, dipPinTargetFactorySetting4, false);
+            allOk &= WriteSwSetting(1, dipPinTargetFactorySetting5, false);
+            allOk &= WriteSwSetting(1, dipPinTargetFactorySetting6, false);
+            allOk &= SaveAllSwSettings();
 
             // Preset the programmable serial delay
-            WriteSerChProgrammableDelay(fpgaChToModifyErrorMode, serChDelayTarget);
-            WriteSerChProgrammableDelay(fpgaChToModifySlvTrig, serChDelayTarget);
-            WriteSerChProgrammableDelay(fpgaChToModifyMstrSlv, serChDelayTarget);
-            WriteSerChProgrammableDelay(fpgaChToModifyRemoteInt, serChDelayTarget);
+            allOk &= WriteSerChProgrammableDelay(fpgaChToModifyErrorMode, serChDelayTarget);
+            allOk &= WriteSerChProgrammableDelay(fpgaChToModifySlvTrig, serChDelayTarget);
+            allOk &= WriteSerChProgrammableDelay(fpgaChToModifyMstrSlv, serChDelayTarget);
+            allOk &= WriteSerChProgrammableDelay(fpgaChToModifyRemoteInt, serChDelayTarget);
              
             // Preset terminator to enabled
-            WriteSerChTerminator(fpgaChToModifyErrorMode, serChTerminationEnable);
-            WriteSerChTerminator(fpgaChToModifySlvTrig, serChTerminationEnable);
-            WriteSerChTerminator(fpgaChToModifyMstrSlv, serChTerminationEnable);
-            WriteSerChTerminator(fpgaChToModifyRemoteInt, serChTerminationEnable);
+            allOk &= WriteSerChTerminator(fpgaChToModifyErrorMode, serChTerminationEnable);
+            allOk &= WriteSerChTerminator(fpgaChToModifySlvTrig, serChTerminationEnable);
+            allOk &= WriteSerChTerminator(fpgaChToModifyMstrSlv, serChTerminationEnable);
+            allOk &= WriteSerChTerminator(fpgaChToModifyRemoteInt, serChTerminationEnable);
 
             // Preset Ignore Video Clamp to 0 to ignore the clamps
-            WriteIgnoreVideoClamp(backplaneHighSampleRate);
+            allOk &= WriteIgnoreVideoClamp(backplaneHighSampleRate);
 
             // Ensure the Backplaned is not taking over
-            WriteSwitchTakeover(backplaneHalfDuplex);
+            allOk &= WriteSwitchTakeover(backplaneHalfDuplex);
 
             //  Write EEPROM for The Changes Above
-            SaveExtendedSettings();
+            allOk &= SaveExtendedSettings();
 
-            return true;
+            return allOk;
         }
         #endregion Factory Write Commands
 
