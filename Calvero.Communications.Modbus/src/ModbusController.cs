@@ -62,10 +62,7 @@ namespace Calvero.Communications.Modbus
 
         public ModbusController() : this(IPAddress.Parse(DefaultIP), DefaultTimeout) { }
         public ModbusController(IPAddress ip, int timeout) : this(ip, DefaultModbusPort, timeout) { }
-        /// <summary>
-        /// The literal 200 has the same value as DefaultRefreshInterval.
-        /// </summary>
-        public ModbusController(IPAddress ip, int port, int timeout) : this(ip, port, timeout, 200) { }
+        public ModbusController(IPAddress ip, int port, int timeout) : this(ip, port, timeout, DefaultRefreshInterval) { }
         public ModbusController(IPAddress ip, int port, int timeout, int refreshInterval)
             : this(ip, port, timeout, refreshInterval, new List<TagGroup>()) { }
         /// <summary>
@@ -376,14 +373,14 @@ namespace Calvero.Communications.Modbus
         /// Unlike WriteHoldingRegister, this does not update the command counts or the exception
         /// list, and it raises no exception event.
         /// </summary>
-        public bool BlockWriteHoldingRegister(ModbusTag tag, short numBytesToWrite, byte[] value)
+        public bool BlockWriteHoldingRegister(ModbusTag tag, short registerCount, byte[] value)
         {
             if (tag.RegisterType != MBRegType.Holding) throw new ArgumentException("The supplied tag must be of type 'MBRegType.Holding'", "tag");
 
             int exceptionCode;
             lock (_cmdLock)
             {
-                exceptionCode = _mbClient.WriteMultipleRegisters(0, (ushort)(tag.Address - GetAddressOffset(MBRegType.Holding)), numBytesToWrite, value);
+                exceptionCode = _mbClient.WriteMultipleRegisters(0, (ushort)(tag.Address - GetAddressOffset(MBRegType.Holding)), registerCount, value);
             }
             if (exceptionCode == 0)
             {
@@ -393,14 +390,14 @@ namespace Calvero.Communications.Modbus
             return false;
         }
 
-        public bool BlockReadHoldingRegister(ModbusTag tag, short numBytesToWrite, byte[] value)
+        public bool BlockReadHoldingRegister(ModbusTag tag, short registerCount, byte[] value)
         {
             if (tag.RegisterType != MBRegType.Holding) throw new ArgumentException("The supplied tag must be of type 'MBRegType.Holding'", "tag");
 
             int exceptionCode;
             lock (_cmdLock)
             {
-                exceptionCode = _mbClient.ReadHoldingRegisters(0, (ushort)(tag.Address - GetAddressOffset(MBRegType.Holding)), numBytesToWrite, ref value);
+                exceptionCode = _mbClient.ReadHoldingRegisters(0, (ushort)(tag.Address - GetAddressOffset(MBRegType.Holding)), registerCount, ref value);
             }
             if (exceptionCode == 0)
             {
