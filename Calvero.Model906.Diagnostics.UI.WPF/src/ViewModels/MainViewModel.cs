@@ -260,7 +260,7 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
                             // The command parameter must be a List<object> holding TextBoxes in
                             // the fixed order: description, IP, refresh interval, timeout. A
                             // parameter of another type throws an InvalidCastException here.
-                            foreach (var ctrl in (List<object>)p as List<object>)
+                            foreach (var ctrl in (List<object>)p)
                             {
                                 TextBox tb = ctrl as TextBox;
                                 if (tb != null)
@@ -290,16 +290,12 @@ namespace Calvero.Model906.Diagnostics.UI.WPF.Common.ViewModels
                             string refreshInterval;
                             string timeout;
 
-                            var values = (List<object>)p as List<object>;
+                            var values = (List<object>)p;
                             desc = ((TextBox)values[0]).Text;
                             ip = ((TextBox)values[1]).Text;
                             refreshInterval = ((TextBox)values[2]).Text;
                             timeout = ((TextBox)values[3]).Text;
 
-                            var config = new DataAccess.Model906Config(desc,
-                                                                       IPAddress.Parse(ip),
-                                                                       int.Parse(refreshInterval),
-                                                                       int.Parse(timeout));
                             // The card is shown before the repository write is attempted. If
                             // saving fails, the card stays on screen for this session but is
                             // absent from the XML file on the next start.
