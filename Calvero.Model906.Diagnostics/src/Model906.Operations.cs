@@ -240,15 +240,11 @@ namespace Calvero.Model906.Diagnostics
         }
 
 
-        public ushort ConverToUshort(ushort intData, ushort offset)
+        public ushort ConvertToUshort(ushort data, ushort offset)
         {
-            ushort convertedData;
-
             // The sum is cast back to ushort in the default unchecked context, so it wraps instead
             // of throwing. For example, 65535 + 1 gives 0.
-            convertedData = (ushort)(intData + offset);
-
-            return convertedData;
+            return (ushort)(data + offset);
         }
 
 
@@ -358,9 +354,8 @@ namespace Calvero.Model906.Diagnostics
             TriggerSwitchConfig(40178, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
 
             SwAReadMsg2 = "Reading Switch A Registers ...";
-            byte[] stream = new byte[121];
             //modbus start reg addr 40262
-            stream = BlockReadMbData(40262, 121);
+            byte[] stream = BlockReadMbData(40262, 121);
             // The CSV file is written only when the read succeeded. The file path was already
             // chosen and created by the save dialog.
             if (blockReadResult == true)
@@ -399,9 +394,8 @@ namespace Calvero.Model906.Diagnostics
             TriggerSwitchConfig(40181, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
 
             SwBReadMsg2 = "Reading Switch B Registers ...";
-            byte[] stream = new byte[121];
             //modbus start reg addr 40390
-            stream = BlockReadMbData(40390, 121);
+            byte[] stream = BlockReadMbData(40390, 121);
             if (blockReadResult == true)
             {
                 WriteStreamFile(stream, saveFileName);
