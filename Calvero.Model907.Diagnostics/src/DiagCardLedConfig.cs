@@ -256,7 +256,7 @@ namespace Calvero.Model907.Diagnostics.Models
 					// reported as NotDefined rather than cast to an unnamed enum value.
 					if (value >= (ushort)LedComparisonOperator.NotDefined)
 					{
-						return (LedComparisonOperator)LedComparisonOperator.NotDefined;
+						return LedComparisonOperator.NotDefined;
 					}
 					return (LedComparisonOperator)value;
 				}

@@ -831,7 +831,7 @@ namespace Calvero.Model907.Diagnostics
     /// </summary>
     private bool ReadI2CDataDeviceNum(byte address, byte startByteIndex, ushort numBytes, byte i2CDeviceNum, out byte[] i2cData)
     {
-			ChangeI2CAdress907FlexMain(i2CDeviceNum);
+			ChangeI2CAddress907FlexMain(i2CDeviceNum);
 
       byte cmd = startByteIndex;
       byte subSize = numBytes > 95? (byte)95: (byte)numBytes;
@@ -1340,7 +1340,7 @@ namespace Calvero.Model907.Diagnostics
 		/// Writes i2CDeviceNum to register 0x00 of address 0x70. The flex card configs pass
 		/// 0x09-0x0C for the SFP slots and 0x0D for temperature/voltage.
 		/// </summary>
-		private bool ChangeI2CAdress907FlexMain(byte i2CDeviceNum)
+		private bool ChangeI2CAddress907FlexMain(byte i2CDeviceNum)
 		{
 			byte i2CAdd = 0x70;
 			byte i2CStartBytIndx = 0x00;
@@ -1348,9 +1348,7 @@ namespace Calvero.Model907.Diagnostics
 			byte[] i2CWriteStream = new byte[1];
 			i2CWriteStream[0] = i2CDeviceNum;
 
-			bool writeSucess = WriteI2CData(i2CAdd, i2CStartBytIndx, i2CWriteStream);
-
-			return writeSucess;
+			return WriteI2CData(i2CAdd, i2CStartBytIndx, i2CWriteStream);
 		}
 
     #region Fpga Aux Change
@@ -1410,8 +1408,7 @@ namespace Calvero.Model907.Diagnostics
           i2CFpgaAddSide = 0x10;
           break;
         default:
-          success = false;
-          return success;
+          return false;
       };
       // The version is a hex string, so "B2" gives 0xB2. Null or empty gives 0, which is below
       // 0xB0, so the method returns false without writing. A non-hex string makes Convert.ToInt32
@@ -1594,9 +1591,7 @@ namespace Calvero.Model907.Diagnostics
 			// version 0x80.
 			if (_diagFosUpdateRequired && fwVersion >= 26)
 			{
-				bool diagFoSwithSavedData = 
-					_diagCardOnboardData.RefreshFosData();
-				if (diagFoSwithSavedData)
+				if (_diagCardOnboardData.RefreshFosData())
 				{
 					success &= success;
 					_diagFosUpdateRequired = true;
