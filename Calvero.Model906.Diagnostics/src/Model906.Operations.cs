@@ -255,7 +255,7 @@ namespace Calvero.Model906.Diagnostics
             // write, which is built from the cached value of 40178 again.
             AssignSwAConfig(assignRegisterNumberSw, assignDataSw);
             //Trigger Control Register for Switch A Config using Control Register Sw A (40178)
-            return TriggerSwitchConfig(40178, 2);//load new values for present application, do not write to EEPROM
+            return TriggerSwitchConfig(Addresses.SwitchAConfigControl, 2);//load new values for present application, do not write to EEPROM
         }
 
 
@@ -265,7 +265,7 @@ namespace Calvero.Model906.Diagnostics
             // write, which is built from the cached value of 40181 again.
             AssignSwBConfig(assignRegisterNumberSw, assignDataSw);
             //Trigger Control Register for Switch B Config using Control Register Sw B (40181)
-            return TriggerSwitchConfig(40181, 2);//load new values for present application, do not write to EEPROM
+            return TriggerSwitchConfig(Addresses.SwitchBConfigControl, 2);//load new values for present application, do not write to EEPROM
         }
 
         public bool AssignSwAConfig(string assignRegisterNumberSw, string assignDataSw)
@@ -291,7 +291,7 @@ namespace Calvero.Model906.Diagnostics
             setDataSuccess = _modbusController.WriteHoldingRegister(new ModbusTag(regAddress, MBRegType.Holding), qData);
  
             //Trigger Control Register for Switch A Config using Control Register Sw A (40178)
-            triggerControlSwitchAConfigSuccess = TriggerSwitchConfig(40178, 0);//load new values for present application, do not write to EEPROM
+            triggerControlSwitchAConfigSuccess = TriggerSwitchConfig(Addresses.SwitchAConfigControl, 0);//load new values for present application, do not write to EEPROM
 
             // The non-short-circuit & gives false if any of the three writes failed. All three
             // writes are still attempted after an earlier one fails.
@@ -320,7 +320,7 @@ namespace Calvero.Model906.Diagnostics
             setDataSuccess = _modbusController.WriteHoldingRegister(new ModbusTag(regAddress, MBRegType.Holding), qData);
 
             //Trigger Control Register for Switch B Config using Control Register Sw B (40181)
-            triggerControlSwitchBConfigSuccess = TriggerSwitchConfig(40181, 0);//load new values for present application, do not write to EEPROM
+            triggerControlSwitchBConfigSuccess = TriggerSwitchConfig(Addresses.SwitchBConfigControl, 0);//load new values for present application, do not write to EEPROM
 
             // All three writes run whatever their results, and the method is true only if every
             // one succeeded.
@@ -351,7 +351,7 @@ namespace Calvero.Model906.Diagnostics
             // Bit 1 of 40178 asks for the switch A configuration to be copied into the register
             // map before the block read. The return value is not checked, so the read still runs
             // if this write fails.
-            TriggerSwitchConfig(40178, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
+            TriggerSwitchConfig(Addresses.SwitchAConfigControl, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
 
             SwAReadMsg2 = "Reading Switch A Registers ...";
             //modbus start reg addr 40262
@@ -391,7 +391,7 @@ namespace Calvero.Model906.Diagnostics
 
             // Bit 1 of 40181 copies the switch B configuration into the register map before the
             // read. A failed trigger write does not stop the read.
-            TriggerSwitchConfig(40181, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
+            TriggerSwitchConfig(Addresses.SwitchBConfigControl, 1);//set bit1 to read new Switch Config from Switch to RegisterMap
 
             SwBReadMsg2 = "Reading Switch B Registers ...";
             //modbus start reg addr 40390
@@ -554,7 +554,7 @@ namespace Calvero.Model906.Diagnostics
         public bool TriggerSwAConfig(int bitNum)
         {
             // Same cached read-modify-write as TriggerSwitchConfig, fixed to register 40178.
-            ITag tagConfigTrigger = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40178);
+            ITag tagConfigTrigger = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.SwitchAConfigControl);
             ushort configControl = tagConfigTrigger.Value;
             configControl = ByteExtensions.SetBit(configControl, bitNum);
             return _modbusController.WriteHoldingRegister((ModbusTag)tagConfigTrigger, (short)configControl);
@@ -563,7 +563,7 @@ namespace Calvero.Model906.Diagnostics
         public bool TriggerSwBConfig(int bitNum)
         {
             // Same cached read-modify-write as TriggerSwitchConfig, fixed to register 40181.
-            ITag tagConfigTrigger = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40181);
+            ITag tagConfigTrigger = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.SwitchBConfigControl);
             ushort configControl = tagConfigTrigger.Value;
             configControl = ByteExtensions.SetBit(configControl, bitNum);
             return _modbusController.WriteHoldingRegister((ModbusTag)tagConfigTrigger, (short)configControl);
@@ -587,7 +587,7 @@ namespace Calvero.Model906.Diagnostics
         {
             // Bit 0 of 40002 is shared with SfpEnable and SfpDisable for SFP1. Setting it here is
             // the same write that SfpDisable(SFP1) makes.
-            ITag tagPortState = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == 40002);
+            ITag tagPortState = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == Addresses.SfpControl);
             ushort portCtrlReg = tagPortState.Value;
             portCtrlReg = ByteExtensions.SetBit(portCtrlReg, 0);
 
@@ -596,7 +596,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool NormalMode()
         {
-            ITag tagPortState = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == 40002);
+            ITag tagPortState = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == Addresses.SfpControl);
             ushort portCtrlReg = tagPortState.Value;
             // Clearing bit 0 is the same change that SfpEnable(SFP1) makes to register 40002.
             portCtrlReg = ByteExtensions.ClearBit(portCtrlReg, 0);
@@ -648,7 +648,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool SfpEnable(SfpIdent sfp)
         {
-            ITag tagSfpControlReg = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == 40002);
+            ITag tagSfpControlReg = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == Addresses.SfpControl);
             ushort sfpCtrlReg = tagSfpControlReg.Value;
             switch (sfp)
             {
@@ -670,7 +670,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool SfpDisable(SfpIdent sfp)
         {
-            ITag tagSfpControlReg = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == 40002);
+            ITag tagSfpControlReg = _tagGroups.Find(g => (g.Description == "SFP Misc Registers")).Tags.ToList().Find(t => t.Address == Addresses.SfpControl);
             ushort sfpCtrlReg = tagSfpControlReg.Value;
             switch (sfp)
             {
@@ -692,7 +692,7 @@ namespace Calvero.Model906.Diagnostics
         {
             // All force bits live in register 40175 of the switch group, and the change is built
             // from the cached value of that register.
-            ITag tagSwitchALinkSpeedMode = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchALinkSpeedMode = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchALinkSpeedModeControlBitsReg = tagSwitchALinkSpeedMode.Value;
 
             //per specification page 29, register 40175, bits 7-0 are for cooper port force mode
@@ -757,7 +757,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool DisableLinkSpeedForce(Model906.CopperPortIdent port)
         {
-            ITag tagSwitchALinkSpeedMode = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchALinkSpeedMode = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchALinkSpeedModeControlBitsReg = tagSwitchALinkSpeedMode.Value;
             int enableBitNumber = GetLinkSpeedForceEnableBitNum(port);
 
@@ -793,7 +793,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool TriggerSwitchBootFromBootstrap()
         {
-            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchACfgCtrlReadWriteBitsReg = tagSwitchACfgCtrlRead.Value;
             // Bits 0, 1 and 2 of 40175 select save-to-EEPROM, boot-from-EEPROM and
             // boot-from-bootstrap. The same register also holds the copper force bits, which are
@@ -827,7 +827,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool TriggerSwitchBootFromEeprom()
         {
-            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchACfgCtrlReadWriteBitsReg = tagSwitchACfgCtrlRead.Value;
             // Bit 1 of 40175 is the boot-from-EEPROM request. All other bits are written back as
             // cached.
@@ -860,7 +860,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool TriggerSwitchSaveCurrentConfigToEeprom()
         {
-            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchACfgCtrlReadWriteBitsReg = tagSwitchACfgCtrlRead.Value;
             // Bit 0 of 40175 is the save request. TriggerSwitchWriteToEeprom writes the same bit.
             switchACfgCtrlReadWriteBitsReg = ByteExtensions.SetBit(switchACfgCtrlReadWriteBitsReg, 0);
@@ -869,7 +869,7 @@ namespace Calvero.Model906.Diagnostics
 
         public bool TriggerSwitchWriteToEeprom()
         {
-            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == 40175);
+            ITag tagSwitchACfgCtrlRead = _tagGroups.Find(g => (g.Description == "Ethernet Switch Registers")).Tags.ToList().Find(t => t.Address == Addresses.switchControl);
             ushort switchACfgCtrlReadWriteBitsReg = tagSwitchACfgCtrlRead.Value;
             // This is the same write as TriggerSwitchSaveCurrentConfigToEeprom, but without a
             // confirmation prompt.
