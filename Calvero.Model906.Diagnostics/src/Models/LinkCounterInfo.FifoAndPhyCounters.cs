@@ -27,8 +27,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool activeAlarmFlag = false;
                 // Any non-zero count sets the history alarm. The active alarm is never set by this
                 // getter.
-                historyAlarmFlag = remGbETxFifoAlmostFullCounter > (int)0 ? true : false;
-                _rem_GbE_TxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel MUX FIFO.", Count = remGbETxFifoAlmostFullCounter, TotalCount = (ulong)remGbETxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbETxFifoAlmostFullCounter > 0 ? true : false;
+                _rem_GbE_TxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel MUX FIFO.", Count = remGbETxFifoAlmostFullCounter, TotalCount = remGbETxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_TxFifoAlmostFullCounter;
             }
         }
@@ -50,8 +50,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // The history alarm is set as soon as the count is above zero.
-                historyAlarmFlag = remECat1RxFifoAlmostFullCounter > (int)0 ? true : false;
-                _rem_ECat1_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remECat1RxFifoAlmostFullCounter, TotalCount = (ulong)remECat1RxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1RxFifoAlmostFullCounter > 0 ? true : false;
+                _rem_ECat1_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remECat1RxFifoAlmostFullCounter, TotalCount = remECat1RxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_RxFifoAlmostFullCounter;
             }
         }
@@ -72,8 +72,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero count sets the history alarm. The active alarm stays false.
-                historyAlarmFlag = remECat2RxFifoAlmostFullCounter > (int)0 ? true : false;
-                _rem_ECat2_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remECat2RxFifoAlmostFullCounter, TotalCount = (ulong)remECat2RxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2RxFifoAlmostFullCounter > 0 ? true : false;
+                _rem_ECat2_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remECat2RxFifoAlmostFullCounter, TotalCount = remECat2RxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_RxFifoAlmostFullCounter;
             }
         }
@@ -94,8 +94,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero count sets the history alarm.
-                historyAlarmFlag = remGbERxFifoAlmostFullCounter > (int)0 ? true : false;
-                _rem_GbE_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remGbERxFifoAlmostFullCounter, TotalCount = (ulong)remGbERxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbERxFifoAlmostFullCounter > 0 ? true : false;
+                _rem_GbE_RxFifoAlmostFullCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoAlmostFullShortName, Description = "Counts the number of almost full changes for this far side channel DEMUX FIFO.", Count = remGbERxFifoAlmostFullCounter, TotalCount = remGbERxFifoAlmostFullCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_RxFifoAlmostFullCounter;
             }
         }
@@ -118,8 +118,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool activeAlarmFlag = false;
                 // Because the rule is simply "above zero", any non-empty buffer at the moment of
                 // reading raises the history alarm.
-                historyAlarmFlag = remECat1TxMuxBufferFillCounter > (int)0 ? true : false;
-                _rem_ECat1_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remECat1TxMuxBufferFillCounter, TotalCount = (ulong)remECat1TxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1TxMuxBufferFillCounter > 0 ? true : false;
+                _rem_ECat1_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remECat1TxMuxBufferFillCounter, TotalCount = remECat1TxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_TxMuxBufferFillCounter;
             }
         }
@@ -140,8 +140,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any non-zero fill level raises the history alarm.
-                historyAlarmFlag = remECat2TxMuxBufferFillCounter > (int)0 ? true : false;
-                _rem_ECat2_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remECat2TxMuxBufferFillCounter, TotalCount = (ulong)remECat2TxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2TxMuxBufferFillCounter > 0 ? true : false;
+                _rem_ECat2_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remECat2TxMuxBufferFillCounter, TotalCount = remECat2TxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_TxMuxBufferFillCounter;
             }
         }
@@ -162,8 +162,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any non-zero fill level raises the history alarm.
-                historyAlarmFlag = remGbETxMuxBufferFillCounter > (int)0 ? true : false;
-                _rem_GbE_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remGbETxMuxBufferFillCounter, TotalCount = (ulong)remGbETxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbETxMuxBufferFillCounter > 0 ? true : false;
+                _rem_GbE_TxMuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoMuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel MUX FIFO.", Count = remGbETxMuxBufferFillCounter, TotalCount = remGbETxMuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_TxMuxBufferFillCounter;
             }
         }
@@ -184,8 +184,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any non-zero fill level raises the history alarm.
-                historyAlarmFlag = remECat1RxDemuxBufferFillCounter > (int)0 ? true : false;
-                _rem_ECat1_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remECat1RxDemuxBufferFillCounter, TotalCount = (ulong)remECat1RxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1RxDemuxBufferFillCounter > 0 ? true : false;
+                _rem_ECat1_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remECat1RxDemuxBufferFillCounter, TotalCount = remECat1RxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_RxDemuxBufferFillCounter;
             }
         }
@@ -206,8 +206,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any non-zero fill level raises the history alarm.
-                historyAlarmFlag = remECat2RxDemuxBufferFillCounter > (int)0 ? true : false;
-                _rem_ECat2_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remECat2RxDemuxBufferFillCounter, TotalCount = (ulong)remECat2RxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2RxDemuxBufferFillCounter > 0 ? true : false;
+                _rem_ECat2_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remECat2RxDemuxBufferFillCounter, TotalCount = remECat2RxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_RxDemuxBufferFillCounter;
             }
         }
@@ -228,8 +228,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any non-zero fill level raises the history alarm.
-                historyAlarmFlag = remGbERxDemuxBufferFillCounter > (int)0 ? true : false;
-                _rem_GbE_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remGbERxDemuxBufferFillCounter, TotalCount = (ulong)remGbERxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbERxDemuxBufferFillCounter > 0 ? true : false;
+                _rem_GbE_RxDemuxBufferFillCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoDemuxBufferFillShortName, Description = "Gets the instantaneous fill level of this far side channel DEMUX FIFO.", Count = remGbERxDemuxBufferFillCounter, TotalCount = remGbERxDemuxBufferFillCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_RxDemuxBufferFillCounter;
             }
         }
@@ -256,10 +256,10 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool activeAlarmFlag = false;
                 // The history alarm is raised by any non-zero count. There is no threshold, so a
                 // single recorded loss marks the link.
-                historyAlarmFlag = remOpticalLinkLossCountFpga > (int)0 ? true : false;
+                historyAlarmFlag = remOpticalLinkLossCountFpga > 0 ? true : false;
                 // TotalCount mirrors Count. The device value is shown as-is and is not accumulated
                 // across reads here.
-                _rem_opticalLinkLossCountFpga = new LinkCounter(ShowTotalCounts) { ShortName = Rem_LinkCounterShortName, Description = "The optical link loss counter as reported by the FPGA", Count = remOpticalLinkLossCountFpga, TotalCount = (ulong)remOpticalLinkLossCountFpga, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_opticalLinkLossCountFpga = new LinkCounter(ShowTotalCounts) { ShortName = Rem_LinkCounterShortName, Description = "The optical link loss counter as reported by the FPGA", Count = remOpticalLinkLossCountFpga, TotalCount = remOpticalLinkLossCountFpga, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_opticalLinkLossCountFpga;
             }
         }
@@ -281,7 +281,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 // whatever the count is. A non-zero toggle count therefore never marks the link.
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_GbE_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remGbETxFifoBit3ToggleCounter, TotalCount = (ulong)remGbETxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_GbE_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remGbETxFifoBit3ToggleCounter, TotalCount = remGbETxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_TxFifoBit3ToggleCounter;
             }
         }
@@ -302,7 +302,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint remECat2TxFifoBit3ToggleCounter = (uint)(_tagGroup.Tags[160].Value | (_tagGroup.Tags[161].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_ECat2_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remECat2TxFifoBit3ToggleCounter, TotalCount = (ulong)remECat2TxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_ECat2_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remECat2TxFifoBit3ToggleCounter, TotalCount = remECat2TxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_TxFifoBit3ToggleCounter;
             }
         }
@@ -323,7 +323,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint remECat1TxFifoBit3ToggleCounter = (uint)(_tagGroup.Tags[162].Value | (_tagGroup.Tags[163].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_ECat1_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remECat1TxFifoBit3ToggleCounter, TotalCount = (ulong)remECat1TxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_ECat1_TxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's MUX FIFO fill level.", Count = remECat1TxFifoBit3ToggleCounter, TotalCount = remECat1TxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_TxFifoBit3ToggleCounter;
             }
         }
@@ -344,7 +344,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint remGbERxFifoBit3ToggleCounter = (uint)(_tagGroup.Tags[164].Value | (_tagGroup.Tags[165].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_GbE_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remGbERxFifoBit3ToggleCounter, TotalCount = (ulong)remGbERxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_GbE_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remGbERxFifoBit3ToggleCounter, TotalCount = remGbERxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_RxFifoBit3ToggleCounter;
             }
         }
@@ -365,7 +365,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint remECat2RxFifoBit3ToggleCounter = (uint)(_tagGroup.Tags[166].Value | (_tagGroup.Tags[167].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_ECat2_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remECat2RxFifoBit3ToggleCounter, TotalCount = (ulong)remECat2RxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_ECat2_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remECat2RxFifoBit3ToggleCounter, TotalCount = remECat2RxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_RxFifoBit3ToggleCounter;
             }
         }
@@ -386,7 +386,7 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint remECat1RxFifoBit3ToggleCounter = (uint)(_tagGroup.Tags[168].Value | (_tagGroup.Tags[169].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                _rem_ECat1_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remECat1RxFifoBit3ToggleCounter, TotalCount = (ulong)remECat1RxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_ECat1_RxFifoBit3ToggleCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoBit3ToggleShortName, Description = "Counts the transitions of the fill level bit[3] for this far side channel's DEMUX FIFO fill level.", Count = remECat1RxFifoBit3ToggleCounter, TotalCount = remECat1RxFifoBit3ToggleCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_RxFifoBit3ToggleCounter;
             }
         }
@@ -408,8 +408,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool activeAlarmFlag = false;
                 // Any recorded maximum above zero raises the history alarm, so a FIFO that ever
                 // held data is flagged.
-                historyAlarmFlag = remECat1TxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_ECat1_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remECat1TxFifoCountMaxVal, TotalCount = (ulong)remECat1TxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1TxFifoCountMaxVal > 0 ? true : false;
+                _rem_ECat1_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remECat1TxFifoCountMaxVal, TotalCount = remECat1TxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_TxFifoCountMaxVal;
             }
         }
@@ -430,8 +430,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero maximum raises the history alarm.
-                historyAlarmFlag = remECat2TxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_ECat2_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remECat2TxFifoCountMaxVal, TotalCount = (ulong)remECat2TxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2TxFifoCountMaxVal > 0 ? true : false;
+                _rem_ECat2_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remECat2TxFifoCountMaxVal, TotalCount = remECat2TxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_TxFifoCountMaxVal;
             }
         }
@@ -452,8 +452,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero maximum raises the history alarm.
-                historyAlarmFlag = remGbETxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_GbE_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remGbETxFifoCountMaxVal, TotalCount = (ulong)remGbETxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbETxFifoCountMaxVal > 0 ? true : false;
+                _rem_GbE_TxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_TxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's MUX FIFO.", Count = remGbETxFifoCountMaxVal, TotalCount = remGbETxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_TxFifoCountMaxVal;
             }
         }
@@ -474,8 +474,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero maximum raises the history alarm.
-                historyAlarmFlag = remECat1RxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_ECat1_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remECat1RxFifoCountMaxVal, TotalCount = (ulong)remECat1RxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1RxFifoCountMaxVal > 0 ? true : false;
+                _rem_ECat1_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remECat1RxFifoCountMaxVal, TotalCount = remECat1RxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_RxFifoCountMaxVal;
             }
         }
@@ -496,8 +496,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero maximum raises the history alarm.
-                historyAlarmFlag = remECat2RxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_ECat2_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remECat2RxFifoCountMaxVal, TotalCount = (ulong)remECat2RxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2RxFifoCountMaxVal > 0 ? true : false;
+                _rem_ECat2_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remECat2RxFifoCountMaxVal, TotalCount = remECat2RxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_RxFifoCountMaxVal;
             }
         }
@@ -518,8 +518,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A non-zero maximum raises the history alarm.
-                historyAlarmFlag = remGbERxFifoCountMaxVal > (int)0 ? true : false;
-                _rem_GbE_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remGbERxFifoCountMaxVal, TotalCount = (ulong)remGbERxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbERxFifoCountMaxVal > 0 ? true : false;
+                _rem_GbE_RxFifoCountMaxVal = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_RxFifoMaxValueShortName, Description = "Records the maximum fill level reached for this far side channel's DEMUX FIFO.", Count = remGbERxFifoCountMaxVal, TotalCount = remGbERxFifoCountMaxVal, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_RxFifoCountMaxVal;
             }
         }
@@ -541,8 +541,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Even one discarded frame raises the history alarm.
-                historyAlarmFlag = remECat1DemuxDiscardCounter > (int)0 ? true : false;
-                _rem_ECat1_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remECat1DemuxDiscardCounter, TotalCount = (ulong)remECat1DemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat1DemuxDiscardCounter > 0 ? true : false;
+                _rem_ECat1_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat1_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remECat1DemuxDiscardCounter, TotalCount = remECat1DemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat1_DemuxDiscardCounter;
             }
         }
@@ -563,8 +563,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Even one discarded frame raises the history alarm.
-                historyAlarmFlag = remECat2DemuxDiscardCounter > (int)0 ? true : false;
-                _rem_ECat2_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remECat2DemuxDiscardCounter, TotalCount = (ulong)remECat2DemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remECat2DemuxDiscardCounter > 0 ? true : false;
+                _rem_ECat2_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_ECat2_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remECat2DemuxDiscardCounter, TotalCount = remECat2DemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_ECat2_DemuxDiscardCounter;
             }
         }
@@ -585,8 +585,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Even one discarded frame raises the history alarm.
-                historyAlarmFlag = remGbEDemuxDiscardCounter > (int)0 ? true : false;
-                _rem_GbE_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remGbEDemuxDiscardCounter, TotalCount = (ulong)remGbEDemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = remGbEDemuxDiscardCounter > 0 ? true : false;
+                _rem_GbE_DemuxDiscardCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_GbE_DemuxDiscardShortName, Description = "Records the number of frames discarded at the DEMUX for this far side channel due to congestion.", Count = remGbEDemuxDiscardCounter, TotalCount = remGbEDemuxDiscardCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_GbE_DemuxDiscardCounter;
             }
         }
@@ -606,10 +606,10 @@ namespace Calvero.Model906.Diagnostics.Models
                 uint locMIIReadErrorCounter = (uint)(_tagGroup.Tags[188].Value | (_tagGroup.Tags[189].Value << 8));
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
-                historyAlarmFlag = locMIIReadErrorCounter > (int)0 ? true : false;
+                historyAlarmFlag = locMIIReadErrorCounter > 0 ? true : false;
                 // The description comes from a shared member here, not an inline string, so
                 // editing the summary above does not change what is displayed.
-                _loc_MiiReadErrorCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Mii_ReadErrorShortName, Description = Loc_Mii_ReadErrorDescription, Count = locMIIReadErrorCounter, TotalCount = (ulong)locMIIReadErrorCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _loc_MiiReadErrorCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Mii_ReadErrorShortName, Description = Loc_Mii_ReadErrorDescription, Count = locMIIReadErrorCounter, TotalCount = locMIIReadErrorCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_MiiReadErrorCounter;
             }
         }
@@ -630,9 +630,9 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // Any read error raises the history alarm.
-                historyAlarmFlag = remMIIReadErrorCounter > (int)0 ? true : false;
+                historyAlarmFlag = remMIIReadErrorCounter > 0 ? true : false;
                 // The description comes from a shared member, not from the summary text above.
-                _rem_MiiReadErrorCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_Mii_ReadErrorShortName, Description = Rem_Mii_ReadErrorDescription, Count = remMIIReadErrorCounter, TotalCount = (ulong)remMIIReadErrorCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                _rem_MiiReadErrorCounter = new LinkCounter(ShowTotalCounts) { ShortName = Rem_Mii_ReadErrorShortName, Description = Rem_Mii_ReadErrorDescription, Count = remMIIReadErrorCounter, TotalCount = remMIIReadErrorCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _rem_MiiReadErrorCounter;
             }
         }
@@ -653,8 +653,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A single unlink raises the history alarm.
-                historyAlarmFlag = locPhy0UnlinkCounter > (int)0 ? true : false;
-                _loc_Phy0_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy0_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy0UnlinkCounter, TotalCount = (ulong)locPhy0UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = locPhy0UnlinkCounter > 0 ? true : false;
+                _loc_Phy0_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy0_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy0UnlinkCounter, TotalCount = locPhy0UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_Phy0_UnlinkCounter;
             }
         }
@@ -675,8 +675,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A single unlink raises the history alarm.
-                historyAlarmFlag = locPhy1UnlinkCounter > (int)0 ? true : false;
-                _loc_Phy1_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy1_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy1UnlinkCounter, TotalCount = (ulong)locPhy1UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = locPhy1UnlinkCounter > 0 ? true : false;
+                _loc_Phy1_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy1_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy1UnlinkCounter, TotalCount = locPhy1UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_Phy1_UnlinkCounter;
             }
         }
@@ -697,8 +697,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A single unlink raises the history alarm.
-                historyAlarmFlag = locPhy2UnlinkCounter > (int)0 ? true : false;
-                _loc_Phy2_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy2_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy2UnlinkCounter, TotalCount = (ulong)locPhy2UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = locPhy2UnlinkCounter > 0 ? true : false;
+                _loc_Phy2_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Phy2_UnlinkCounterShortName, Description = "Counts the number of local unlinks while the far side is linked, it could indicate a local link issue.", Count = locPhy2UnlinkCounter, TotalCount = locPhy2UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_Phy2_UnlinkCounter;
             }
         }
@@ -719,8 +719,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A single far side unlink raises the history alarm.
-                historyAlarmFlag = locFarsidePhy0UnlinkCounter > (int)0 ? true : false;
-                _loc_Farside_Phy0_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Farside_Phy0_UnlinkCounterShortName, Description = "Counts the number of far side unlinks while the local side is linked, it could indicate a far side link issue.", Count = locFarsidePhy0UnlinkCounter, TotalCount = (ulong)locFarsidePhy0UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = locFarsidePhy0UnlinkCounter > 0 ? true : false;
+                _loc_Farside_Phy0_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Farside_Phy0_UnlinkCounterShortName, Description = "Counts the number of far side unlinks while the local side is linked, it could indicate a far side link issue.", Count = locFarsidePhy0UnlinkCounter, TotalCount = locFarsidePhy0UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_Farside_Phy0_UnlinkCounter;
             }
         }
@@ -741,8 +741,8 @@ namespace Calvero.Model906.Diagnostics.Models
                 bool historyAlarmFlag = false;
                 bool activeAlarmFlag = false;
                 // A single far side unlink raises the history alarm.
-                historyAlarmFlag = locFarsidePhy1UnlinkCounter > (int)0 ? true : false;
-                _loc_Farside_Phy1_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Farside_Phy1_UnlinkCounterShortName, Description = "Counts the number of far side unlinks while the local side is linked, it could indicate a far side link issue.", Count = locFarsidePhy1UnlinkCounter, TotalCount = (ulong)locFarsidePhy1UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
+                historyAlarmFlag = locFarsidePhy1UnlinkCounter > 0 ? true : false;
+                _loc_Farside_Phy1_UnlinkCounter = new LinkCounter(ShowTotalCounts) { ShortName = Loc_Farside_Phy1_UnlinkCounterShortName, Description = "Counts the number of far side unlinks while the local side is linked, it could indicate a far side link issue.", Count = locFarsidePhy1UnlinkCounter, TotalCount = locFarsidePhy1UnlinkCounter, HistoryAlarmFlag = historyAlarmFlag, ActiveAlarmFlag = activeAlarmFlag };
                 return _loc_Farside_Phy1_UnlinkCounter;
             }
         }
