@@ -134,10 +134,10 @@ namespace Calvero.Communications.Modbus
                 sb.AppendLine("----\t-----\t--------\t-----------");
                 // Codes print as four hex digits, so 10 shows as 000A, and are sorted by how often
                 // they occur.
-                _exceptionCodes.GroupBy(c => c).OrderByDescending(e => e.Count()).ToList().ForEach(d => sb.AppendFormat(d.Key.ToString("X4") + "\t{0}\t{1}%\t\t{2}\n",
-                    _exceptionCodes.Where(f => f == d.Key).Count(),
-                    Math.Round(((_exceptionCodes.Where(g => g == d.Key).Count()) / (double)_exceptionCodes.Count) * 100, 2),
-                    ExceptionCodeNames.ContainsKey(d.Key) ? ExceptionCodeNames[d.Key] : "Unknown\n"));
+                _exceptionCodes.GroupBy(code => code).OrderByDescending(group => group.Count()).ToList().ForEach(group => sb.AppendFormat(group.Key.ToString("X4") + "\t{0}\t{1}%\t\t{2}\n",
+                    _exceptionCodes.Where(code => code == group.Key).Count(),
+                    Math.Round(((_exceptionCodes.Where(code => code == group.Key).Count()) / (double)_exceptionCodes.Count) * 100, 2),
+                    ExceptionCodeNames.ContainsKey(group.Key) ? ExceptionCodeNames[group.Key] : "Unknown\n"));
                 sb.AppendLine();
             }
             sb.AppendLine();
