@@ -671,12 +671,12 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The same five-bit mask as CopyAllPortSettings; the port counts as changed
                 // whenever the live settings at 0xF0 differ from the EEPROM copy at 0x90 in any of
                 // bits 0 to 4. Bits 5 to 7 are ignored.
-                byte b = 0x1F;     //0001 1111b
+                byte mask = 0x1F;     //0001 1111b
 
-                byte a = (byte)(_rawData[Main][PortConfigEepromStatusReg] & b);
-                byte d = (byte)(_rawData[Main][0xF0] & b);
+                byte eepromSettings = (byte)(_rawData[Main][PortConfigEepromStatusReg] & mask);
+                byte liveSettings = (byte)(_rawData[Main][0xF0] & mask);
 
-                _phySettingsChanged[0] = (a == d) ? false : true;
+                _phySettingsChanged[0] = (eepromSettings == liveSettings) ? false : true;
 
                 return _phySettingsChanged;
             }
@@ -848,13 +848,13 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The 12-bit-aligned ADC value sits in bits 4 to 11 of a big-endian word; masking
                 // with 0x0FF0 and shifting keeps eight bits, so counts range 0 to 255. Example:
                 // word 0x0320 gives 0x32 = 50 counts, 50 × 0.02578125 = 1.29 V.
-                var x = (_rawData[Main].ToInt16(0xDE, true) & 0x0FF0) >> 4;
+                var adCounts = (_rawData[Main].ToInt16(0xDE, true) & 0x0FF0) >> 4;
 
                 return new AnalogTag("1.2V Rail", "V")
                 {
                     HighAlarm = 1.3,
                     HighWarning = 1.25,
-                    Measured = ScaleAnalogValue(x, 0.02578125, 2),
+                    Measured = ScaleAnalogValue(adCounts, 0.02578125, 2),
                     LowWarning = 1.15,
                     LowAlarm = 1.1,
                 };
@@ -893,13 +893,13 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Same scale as the 1.2 V rail, so full scale is about 6.57 V; 3.3 V reads near
                 // 128 counts.
-                int x = (_rawData[Main].ToInt16(0xDA, true) & 0x0FF0) >> 4;
+                int adCounts = (_rawData[Main].ToInt16(0xDA, true) & 0x0FF0) >> 4;
 
                 return new AnalogTag("3.3V Rail", "V")
                 {
                     HighAlarm = 3.4,
                     HighWarning = 3.35,
-                    Measured = ScaleAnalogValue(x, 0.02578125, 2),
+                    Measured = ScaleAnalogValue(adCounts, 0.02578125, 2),
                     LowWarning = 3.25,
                     LowAlarm = 3.2,
                 };
@@ -932,8 +932,7 @@ namespace Calvero.Model907.Diagnostics.Models
 		/// </summary>
 		private double ScaleAnalogValue(double adCounts, double scaleFactor, int numDecimals)
 		{
-			var temp = adCounts * scaleFactor;
-			return Math.Round(temp, numDecimals);
+			return Math.Round(adCounts * scaleFactor, numDecimals);
 		}
 
         #endregion
@@ -1263,11 +1262,11 @@ namespace Calvero.Model907.Diagnostics.Models
             // 100BT, 10BT) from the EEPROM status register 0x90 into the live register 0xF0 while
             // keeping 0xF0's top three bits. Example: 0x90 = 0x15, 0xF0 = 0xC0 gives 0xC0 | 0x15 =
             // 0xD5.
-            byte temp = (byte)(_rawData[Main][regAddress] & mask);
+            byte eepromSettings = (byte)(_rawData[Main][regAddress] & mask);
             
-            byte myByte = (byte)((byte)(_rawData[Main][0xF0] & maskInv)  | temp);
+            byte writeValue = (byte)((_rawData[Main][regAddressDEST] & maskInv)  | eepromSettings);
 
-            return WriteData(regAddressDEST, new byte[] { myByte });
+            return WriteData(regAddressDEST, new byte[] { writeValue });
         }
 
         public bool WriteDataToPhy(byte regAddress, ushort regData)
@@ -1278,33 +1277,33 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            ushort mask0000_ffff = 0x00ff;
-            ushort mask1111_0000 = 0xff00;
+            ushort lowByteMask = 0x00ff;
+            ushort highByteMask = 0xff00;
 
-            byte mask0000_0001 = 0x1f;
-            byte mask1110_0000 = 0xe0;
+            byte phyRegAddressMask = 0x1f;
+            byte selectCodeBitsMask = 0xe0;
 
             //0xF4 SelectControl (Reg)
             byte regAddrDEST = 0xF4;
-            byte regAddrDEST0 = 0xF5;
+            byte phyDataRegAddress = 0xF5;
 
             // Keeps the upper three bits of the select register from the cached image and replaces
             // only the low five with the PHY register address. Example: cached 0xA7, regAddress
             // 0x03 gives 0xA0 | 0x03 = 0xA3.
-            byte temp = (byte)(_rawData[Main][regAddrDEST] & mask1110_0000);
+            byte upperSelectBits = (byte)(_rawData[Main][regAddrDEST] & selectCodeBitsMask);
             // Only five address bits survive, so PHY register numbers above 0x1F wrap; 0x23
             // becomes 0x03.
-            byte temp1 = (byte)(regAddress & mask0000_0001);  // register address
-            byte temp2 = (byte)(temp | temp1);     // this is the desitination address
+            byte phyRegAddress = (byte)(regAddress & phyRegAddressMask);  // register address
+            byte selectRegValue = (byte)(upperSelectBits | phyRegAddress);     // this is the desitination address
 
 
             // Data goes out low byte first into 0xF5 and 0xF6. Example: 0x1234 sends { 0x34, 0x12
             // }.
-            byte Lowbyte = Convert.ToByte(regData & mask0000_ffff);
-            byte HighByte = Convert.ToByte((regData & mask1111_0000) >> 8);
+            byte lowByte = Convert.ToByte(regData & lowByteMask);
+            byte highByte = Convert.ToByte((regData & highByteMask) >> 8);
 
-            bool wrPhyAddrResult = WriteData(regAddrDEST, new byte[] { temp2 });
-            bool wrPhyDataResult = WriteData(regAddrDEST0, new byte[] { Lowbyte,HighByte });
+            bool wrPhyAddrResult = WriteData(regAddrDEST, new byte[] { selectRegValue });
+            bool wrPhyDataResult = WriteData(phyDataRegAddress, new byte[] { lowByte,highByte });
 		// The trigger bit at 0xF7 is first cleared and then set, each verified for up to 500 ms,
 		// so the PHY sees a rising edge after address and data are in place. Writing address and
 		// data before the trigger matters: the edge latches whatever 0xF4 and 0xF5 hold at that
@@ -1323,7 +1322,7 @@ namespace Calvero.Model907.Diagnostics.Models
             if (wrSuccess == true)
             {
 
-                MessageBox.Show("Write To PHY Command: PASS" + "\n" + "Address: 0x" + temp2.ToString("X2") + " Data: 0x" + HighByte.ToString("X2") + Lowbyte.ToString("X2"));
+                MessageBox.Show("Write To PHY Command: PASS" + "\n" + "Address: 0x" + selectRegValue.ToString("X2") + " Data: 0x" + highByte.ToString("X2") + lowByte.ToString("X2"));
             }
             else
             {
