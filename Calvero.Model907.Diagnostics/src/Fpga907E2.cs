@@ -140,7 +140,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          get {
             // Byte 0 maps to an FpgaId only when it is a defined value; anything else gives
             // Unknown instead of an undefined enum.
-            return (Enum.IsDefined(typeof(FpgaId), (int)_rawData[Main][(int)0]) ? (FpgaId)_rawData[Main][(int)0] : FpgaId.Unknown);
+            return (Enum.IsDefined(typeof(FpgaId), (int)_rawData[Main][0]) ? (FpgaId)_rawData[Main][0] : FpgaId.Unknown);
          }
          set { }
       }
@@ -1054,8 +1054,8 @@ namespace Calvero.Model907.Diagnostics.Models {
               return OnboardSerialDataChannel.SerialCommunicationsMode.Unknown;
       }
 
-      private OnboardDipSwitch.DipSwitchStatus DecodeSwitchStatus(bool swBitSetting1) {
-          if (swBitSetting1)
+      private OnboardDipSwitch.DipSwitchStatus DecodeSwitchStatus(bool swBitSetting) {
+          if (swBitSetting)
               return OnboardDipSwitch.DipSwitchStatus.ON;
           else
               return OnboardDipSwitch.DipSwitchStatus.OFF;
@@ -1073,7 +1073,6 @@ namespace Calvero.Model907.Diagnostics.Models {
           }
 
           byte writeData;
-          int swPinNum = swPin;
           byte regAddress;
 
           switch (dipSwNum) {
@@ -1086,10 +1085,10 @@ namespace Calvero.Model907.Diagnostics.Models {
           }
 
           writeData = (swState)
-                         ? (_rawData[Main][(int) regAddress].SetBit(swPinNum))
-                         : (_rawData[Main][(int) regAddress].ClearBit(swPinNum));
+                         ? (_rawData[Main][(int) regAddress].SetBit(swPin))
+                         : (_rawData[Main][(int) regAddress].ClearBit(swPin));
 
-          var result = WriteData((byte) regAddress, new[] {writeData});
+          var result = WriteData(regAddress, new[] {writeData});
           if (result) {
              _rawData[Main][(int) regAddress] = writeData;
           }
@@ -1144,7 +1143,6 @@ namespace Calvero.Model907.Diagnostics.Models {
 
          byte delayRegNum = 0;
          const byte transmitRegNum = 252;
-         int serChNumIndex = serChNum;
          switch (serChNum) {
             case 1:
                delayRegNum = 248;
@@ -1174,11 +1172,11 @@ namespace Calvero.Model907.Diagnostics.Models {
              return false;
          }
          
-         if (!WriteDataToFpgaTrigger(transmitRegNum, serChNumIndex, true, true, tOutTime))
+         if (!WriteDataToFpgaTrigger(transmitRegNum, serChNum, true, true, tOutTime))
          {
              return false;
          }
-         if (!WriteDataToFpgaTrigger(transmitRegNum, serChNumIndex, false, true, tOutTime))
+         if (!WriteDataToFpgaTrigger(transmitRegNum, serChNum, false, true, tOutTime))
          {
              return false;
          }
@@ -1365,7 +1363,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          const byte enetCntrlRegNum = 240;
          const int bitNum = 6;
          writeData = !state ? _rawData[Main][(int) enetCntrlRegNum].SetBit(bitNum) : _rawData[Main][(int) enetCntrlRegNum].ClearBit(bitNum);
-         return WriteData((byte)enetCntrlRegNum, new[] { writeData });
+         return WriteData(enetCntrlRegNum, new[] { writeData });
       }
 
       /// <summary>
@@ -1387,7 +1385,7 @@ namespace Calvero.Model907.Diagnostics.Models {
                throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
          }
          writeData = enablePhyControl ? _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit);
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       /// <summary>
@@ -1412,7 +1410,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          }
          writeData = !enablePhyChangeMasterSlave ? _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit);
          
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       /// <summary>
@@ -1436,7 +1434,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          }
          writeData = !enablePhyMasterSlave ? _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit);
          
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       /// <summary>
@@ -1461,7 +1459,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          }
          writeData = !enablePhy1000BT ? _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit);
          
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       public bool TogglePhy100BT(int portNum, bool enablePhy100BT) {
@@ -1482,7 +1480,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          }
          writeData = !enablePhy100BT ? _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit);
          
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       public bool TogglePhy10BT(int portNum, bool enablePhy10BT) {
@@ -1503,7 +1501,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          }
          writeData = !enablePhy10BT ? _rawData[Main][(int)enetEOutCntrlRegAddr].ClearBit(writeDataBit) : _rawData[Main][(int)enetEOutCntrlRegAddr].SetBit(writeDataBit);
 
-         return WriteData((byte)enetEOutCntrlRegAddr, new[] { writeData });
+         return WriteData(enetEOutCntrlRegAddr, new[] { writeData });
       }
 
       /// <summary>
@@ -1519,7 +1517,7 @@ namespace Calvero.Model907.Diagnostics.Models {
          const int txBit0 = 0;
          writeData = enableResetStatistics ? _rawData[Main][(int) txExternRegNum].SetBit(txBit0) : _rawData[Main][(int) txExternRegNum].ClearBit(txBit0);
 
-         return WriteData((byte)txExternRegNum, new[] { writeData });
+         return WriteData(txExternRegNum, new[] { writeData });
       }
 
       /// <summary>
@@ -1535,9 +1533,9 @@ namespace Calvero.Model907.Diagnostics.Models {
          const byte andSevens = 127;
          const byte andEight = 128;
          var eepromControlData = (byte)(_rawData[Main][PortConfigEepromStatusReg] & andSevens);
-         var writeData = (byte)((_rawData[Main][240] & andEight) | eepromControlData);
+         var writeData = (byte)((_rawData[Main][enetECntrlRegAddr] & andEight) | eepromControlData);
 
-         return WriteData((byte)enetECntrlRegAddr, new[] { writeData });
+         return WriteData(enetECntrlRegAddr, new[] { writeData });
       }
 
       /// <summary>
@@ -1625,22 +1623,22 @@ namespace Calvero.Model907.Diagnostics.Models {
       /// </summary>
       public bool VerifyWriteData(byte regNum, int bitNum, bool expectedValue, long timeout) {
          var sw = new Stopwatch();
-         var timedOutfsm = false;
+         var verified = false;
 
          if (_rawData[Main][(int)regNum].BitIsSet(bitNum) == expectedValue) {
              return true;
          }
          sw.Reset();
          sw.Start();
-         while (!timedOutfsm && (sw.ElapsedMilliseconds <= timeout)) {
+         while (!verified && (sw.ElapsedMilliseconds <= timeout)) {
             if (_rawData[Main][(int)regNum].BitIsSet(bitNum) == expectedValue) {
                sw.Stop();
-               timedOutfsm = true;
+               verified = true;
             } else {
-               timedOutfsm = false;
+               verified = false;
             }
          }
-         return timedOutfsm;
+         return verified;
       }      
 
       /// <summary>
@@ -1692,19 +1690,18 @@ namespace Calvero.Model907.Diagnostics.Models {
             throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
          }
 
-         // Despite their names, these are SW1 bit positions 0 to 3, passed as swPin. They are not
-         // serial channel numbers.
-         const int serCh1Num = 0;
-         const int serCh2Num = 1;
-         const int serCh3Num = 2;
-         const int serCh4Num = 3;
+         // These are SW1 bit positions 0 to 3, passed as swPin.
+         const int dipPinTargetCardEnd = 0;
+         const int dipPinTargetFpgaTakeover = 1;
+         const int dipPinTargetFactorySetting1 = 2;
+         const int dipPinTargetFactorySetting2 = 3;
 
          // These are 1-based channel numbers, as WriteSerChProgrammableDelay and
          // WriteSerChTerminator expect. They are used for both the delay and the terminator calls.
-         const int serCh1TermNum = 1;
-         const int serCh2TermNum = 2;
-         const int serCh3TermNum = 3;
-         const int serCh4TermNum = 4;
+         const int serCh1Num = 1;
+         const int serCh2Num = 2;
+         const int serCh3Num = 3;
+         const int serCh4Num = 4;
 
          // The default delay byte is 0x80, with only bit 7 set, written to each of the four delay
          // registers (248 to 251).
@@ -1718,23 +1715,23 @@ namespace Calvero.Model907.Diagnostics.Models {
          // SW1 bit 0 clear is what IsConsole reads as console, so the console end gets 0 and the
          // remote end gets 1. This keeps the card end the same across a reset.
          if (IsConsole) {
-             allOk &= WriteSwSetting(1, serCh1Num, false);
+             allOk &= WriteSwSetting(1, dipPinTargetCardEnd, false);
          }
          else {
-             allOk &= WriteSwSetting(1, serCh1Num, true);
+             allOk &= WriteSwSetting(1, dipPinTargetCardEnd, true);
          }
-         allOk &= WriteSwSetting(1, serCh2Num, false);
+         allOk &= WriteSwSetting(1, dipPinTargetFpgaTakeover, false);
          // cardMode selects SW1 bits 2 and 3: mode 1 = 0 and 0, mode 2 = 0 and 1, mode 3 = 1 and
          // 0.
          switch (cardMode) {
-             case 1: allOk &= WriteSwSetting(1, serCh3Num, false);
-                   allOk &= WriteSwSetting(1, serCh4Num, false);
+             case 1: allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, false);
+                   allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, false);
                    break;
-             case 2: allOk &= WriteSwSetting(1, serCh3Num, false);
-                   allOk &= WriteSwSetting(1, serCh4Num, true);
+             case 2: allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, false);
+                   allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, true);
                    break;
-             case 3: allOk &= WriteSwSetting(1, serCh3Num, true);
-                   allOk &= WriteSwSetting(1, serCh4Num, false);
+             case 3: allOk &= WriteSwSetting(1, dipPinTargetFactorySetting1, true);
+                   allOk &= WriteSwSetting(1, dipPinTargetFactorySetting2, false);
                    break;
              default:
                 throw new ArgumentOutOfRangeException("cardMode", "Invalid Card Mode Number specified. [" + cardMode + "]");
@@ -1749,14 +1746,14 @@ namespace Calvero.Model907.Diagnostics.Models {
          // The switch bits are saved to EEPROM before the delay and terminator writes, so a
          // failure later in the sequence does not undo the saved switch settings.
          allOk &= SaveAllSwSettings();
-         allOk &= WriteSerChProgrammableDelay(serCh1TermNum, delayValue);
-         allOk &= WriteSerChProgrammableDelay(serCh2TermNum, delayValue);
-         allOk &= WriteSerChProgrammableDelay(serCh3TermNum, delayValue);
-         allOk &= WriteSerChProgrammableDelay(serCh4TermNum, delayValue);
-         allOk &= WriteSerChTerminator(serCh1TermNum, serChTermValue);
-         allOk &= WriteSerChTerminator(serCh2TermNum, serChTermValue);
-         allOk &= WriteSerChTerminator(serCh3TermNum, serChTermValue);
-         allOk &= WriteSerChTerminator(serCh4TermNum, serChTermValue);
+         allOk &= WriteSerChProgrammableDelay(serCh1Num, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh2Num, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh3Num, delayValue);
+         allOk &= WriteSerChProgrammableDelay(serCh4Num, delayValue);
+         allOk &= WriteSerChTerminator(serCh1Num, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh2Num, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh3Num, serChTermValue);
+         allOk &= WriteSerChTerminator(serCh4Num, serChTermValue);
          // Passing false sets bit 1 of register 221, because WriteIgnoreVideoClamp inverts its
          // argument.
          allOk &= WriteIgnoreVideoClamp(ignoreCvbVal);
@@ -1825,7 +1822,7 @@ namespace Calvero.Model907.Diagnostics.Models {
       public bool VerifyWriteDataBit(byte regNum, int bitNum, bool expectedValue, long timeout)
       {
           var sw = new Stopwatch();
-          var timedOutfsm = false;     
+          var verified = false;     
 
           if (_rawData[Main][(int)regNum].BitIsSet(bitNum) == expectedValue)
           {
@@ -1833,19 +1830,19 @@ namespace Calvero.Model907.Diagnostics.Models {
           }
           sw.Reset();
           sw.Start();
-          while (!timedOutfsm && (sw.ElapsedMilliseconds <= timeout))
+          while (!verified && (sw.ElapsedMilliseconds <= timeout))
           {
               if (_rawData[Main][(int)regNum].BitIsSet(bitNum) == expectedValue)
               {
                   sw.Stop();
-                  timedOutfsm = true;
+                  verified = true;
               }
               else
               {
-                  timedOutfsm = false;
+                  verified = false;
               }
           }
-          return timedOutfsm;
+          return verified;
       }
 
       /// <summary>
@@ -1857,7 +1854,7 @@ namespace Calvero.Model907.Diagnostics.Models {
       public bool VerifyWriteData(byte regNum, byte expectedValue, long timeout)
       {
           var sw = new Stopwatch();
-          var timedOutfsm = false;
+          var verified = false;
 
           // A match before the timer starts returns true at once, even when timeout is 0 or
           // negative.
@@ -1867,21 +1864,21 @@ namespace Calvero.Model907.Diagnostics.Models {
           }
           sw.Reset();
           sw.Start();
-          // timedOutfsm is set to true only on a match, so the loop ends either on success or when
+          // verified is set to true only on a match, so the loop ends either on success or when
           // the elapsed time passes timeout.
-          while (!timedOutfsm && (sw.ElapsedMilliseconds <= timeout))
+          while (!verified && (sw.ElapsedMilliseconds <= timeout))
           {
               if (_rawData[Main][(int)regNum] == expectedValue)
               {
                   sw.Stop();
-                  timedOutfsm = true;
+                  verified = true;
               }
               else
               {
-                  timedOutfsm = false;
+                  verified = false;
               }
           }
-          return timedOutfsm;
+          return verified;
       }
 
       /// <summary>
