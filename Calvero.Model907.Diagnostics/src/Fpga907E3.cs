@@ -988,10 +988,10 @@ namespace Calvero.Model907.Diagnostics.Models
 
         private List<byte> _serChProgrammableDelayValue = new List<byte>(NumOnboardSerialDataChannels)
         { 
-            (byte) 0,
-            (byte) 0,
-            (byte) 0,
-            (byte) 0,
+            0,
+            0,
+            0,
+            0,
         };
 
         // Optical Card Status (Bytes 6-8)
@@ -1080,10 +1080,9 @@ namespace Calvero.Model907.Diagnostics.Models
                 // the custom RS-485 timeout.
                 _cardConfigSummary[11] = (ActiveDipSw1.BitIsSet(5)) ? "Active" : "Not Used";
                 _cardConfigSummary[12] = "Ethernet:";
-                // Compares the enum's underlying value with 0, so reordering OpticalLinkSpeed
-                // changes this test. Bits 6 and 7 of DIP switch 1 decode as follows: 00 is
+                // Bits 6 and 7 of DIP switch 1 decode as follows: 00 is
                 // auto-negotiation, 01 is 10 Mbps, 10 is 100 Mbps and 11 is 1000 Mbps.
-                _cardConfigSummary[13] = ((int)OpticalSpeed == 0 && ActiveDipSw1.BitIsSet(6) && ActiveDipSw1.BitIsSet(7))
+                _cardConfigSummary[13] = (OpticalSpeed == OpticalLinkSpeed.Link625M && ActiveDipSw1.BitIsSet(6) && ActiveDipSw1.BitIsSet(7))
                     ? "Invalid Configuration!!!\n625M Card Version Does Not Support 1000 Mbps Enet"
                     : (ActiveDipSw1.BitIsSet(6) == false && ActiveDipSw1.BitIsSet(7) == false)
                           ? "Auto-negotiation"
@@ -1410,9 +1409,9 @@ namespace Calvero.Model907.Diagnostics.Models
 
                 // Only bits 0-6 are compared. Bit 7 of 0xF0 is the copy-settings bit used by
                 // CopyAllPortSettings and is not a port setting.
-                byte PhyActiveReg = (byte)(_rawData[Main][PortConfigEepromStatusReg] & BitMask);
-                byte PhyCurrentReg = (byte)(_rawData[Main][0xF0] & BitMask);
-                _phySettingsChanged[0] = (PhyActiveReg == PhyCurrentReg) ? false : true;
+                byte eepromPortSettings = (byte)(_rawData[Main][PortConfigEepromStatusReg] & BitMask);
+                byte livePortSettings = (byte)(_rawData[Main][0xF0] & BitMask);
+                _phySettingsChanged[0] = (eepromPortSettings == livePortSettings) ? false : true;
 
                 return _phySettingsChanged;
             }
@@ -1693,9 +1692,9 @@ namespace Calvero.Model907.Diagnostics.Models
             }
         }
 
-        private OnboardDipSwitch.DipSwitchStatus DecodeSwitchStatus(bool swBitSetting1)
+        private OnboardDipSwitch.DipSwitchStatus DecodeSwitchStatus(bool swBitSetting)
         {
-            if (swBitSetting1)
+            if (swBitSetting)
             {
                 return OnboardDipSwitch.DipSwitchStatus.ON;
             }
@@ -1711,7 +1710,7 @@ namespace Calvero.Model907.Diagnostics.Models
 
         private static readonly Dictionary<string, int> RawDataConfigs = new Dictionary<string, int>
         {
-            {"Main", RawDataLengthMain}
+            {Main, RawDataLengthMain}
         };
 
 
@@ -1739,10 +1738,10 @@ namespace Calvero.Model907.Diagnostics.Models
             switch (dipSwNum)
             {
                 case 1:
-                    writeRegNum = (Byte)RegNum_RW_Cfg1;
+                    writeRegNum = RegNum_RW_Cfg1;
                     break;
                 case 2:
-                    writeRegNum = (Byte)RegNum_RW_Cfg2;
+                    writeRegNum = RegNum_RW_Cfg2;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("dipSwNum",
@@ -1774,16 +1773,15 @@ namespace Calvero.Model907.Diagnostics.Models
             const int EnableEEPROM16BitWritesRegNumBitPos = 3;
             const int ToggleWriteEepromRegNumBitPos = 4; // Set FPGA to write to EEPROM
             const byte ClearToggleWriteEepromToMemAndEnable16BitWritesOff = 0xE7; // 231
-            const int WriteVerifyTimeout = 1000; // 1 second write verify timeout
             byte RegTempValue;
 
             // Turn on Write to EEPROM and Verify
             RegTempValue =
-                (byte) _rawData[Main][EnableEEPROM16BitWritesRegNum].SetBit(EnableEEPROM16BitWritesRegNumBitPos);
+                _rawData[Main][EnableEEPROM16BitWritesRegNum].SetBit(EnableEEPROM16BitWritesRegNumBitPos);
             // SetBit returns the whole register value with one bit set. OR-ing the two results
             // therefore gives the current byte with both bit 3 and bit 4 set.
             RegTempValue |=
-                (byte) _rawData[Main][EnableEEPROM16BitWritesRegNum].SetBit(ToggleWriteEepromRegNumBitPos);
+                _rawData[Main][EnableEEPROM16BitWritesRegNum].SetBit(ToggleWriteEepromRegNumBitPos);
             // The return value of WriteData is not checked. Success here depends only on
             // VerifyWriteData seeing the new value.
             WriteData(EnableEEPROM16BitWritesRegNum, new byte[] { RegTempValue });
@@ -1829,31 +1827,28 @@ namespace Calvero.Model907.Diagnostics.Models
             switch (serChNum)
             {
                 case 1:
-                    writeRegNum = (byte)0xF8; // 248
+                    writeRegNum = 0xF8; // 248
                     break;
                 case 2:
-                    writeRegNum = (byte)0xF9; // 249
+                    writeRegNum = 0xF9; // 249
                     break;
                 case 3:
-                    writeRegNum = (byte)0xFA; // 250
+                    writeRegNum = 0xFA; // 250
                     break;
                 case 4:
-                    writeRegNum = (byte)0xFB; // 251
+                    writeRegNum = 0xFB; // 251
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("serChNum",
                         "Invalid Serial Channel Number specified. [" + serChNum.ToString() + "]");
             }
 
-            // The timeout is in milliseconds and is shared with the class constant.
-            const long writeVerifyTimeout = WriteVerifyTimeout;
-
             // Write to register K value.
             if (!WriteData(writeRegNum, new byte[] { byteData }))
             {
                 return false; // write failed
             }
-            if (!VerifyWriteData(writeRegNum, byteData, (long)writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, byteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -1864,11 +1859,11 @@ namespace Calvero.Model907.Diagnostics.Models
             // Both the Save/Clear bits are fed to the module to generate an active high pulse.
 
             // Write then clear the start toggle bit.
-            if (!WriteDataToFpgaTrigger(toggleBitRegNum, writeBitPosition, true, true, (long)writeVerifyTimeout))
+            if (!WriteDataToFpgaTrigger(toggleBitRegNum, writeBitPosition, true, true, WriteVerifyTimeout))
             {
                 return false;
             }
-            if (!WriteDataToFpgaTrigger(toggleBitRegNum, writeBitPosition, false, true, (long)writeVerifyTimeout))
+            if (!WriteDataToFpgaTrigger(toggleBitRegNum, writeBitPosition, false, true, WriteVerifyTimeout))
             {
                 return false;
             }
@@ -1905,7 +1900,6 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             byte writeByteData;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
             writeByteData = (enableDisable)
@@ -1925,7 +1919,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum, writeByteData, (long)writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeByteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -1980,7 +1974,6 @@ namespace Calvero.Model907.Diagnostics.Models
             const byte writeRegNum = 0xDD; // 221 SW2_Write_0
             const int writeBitPosition = 0x01;
             byte writeByteData;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
             // The bit is inverted relative to the parameter: false sets bit 1 and true clears it.
@@ -1998,7 +1991,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum, writeByteData, (long)writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeByteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2045,18 +2038,17 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             const byte writeRegNum = 0xDD; // 221 SW2_Write_0
             const int writeBitPosition = 0x00;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
             // take away switch override
             if (enableEepromDipSwSettings)
             {
                 // true drives bit 0 of 0xDD to 0, and false drives it to 1. WriteData is not
                 // checked here, but WriteDataToFpgaTrigger throws if it is null.
-                return WriteDataToFpgaTrigger(writeRegNum, writeBitPosition, false, true, writeVerifyTimeout);
+                return WriteDataToFpgaTrigger(writeRegNum, writeBitPosition, false, true, WriteVerifyTimeout);
             }
             else
             {
-                return WriteDataToFpgaTrigger(writeRegNum, writeBitPosition, true, true, writeVerifyTimeout);
+                return WriteDataToFpgaTrigger(writeRegNum, writeBitPosition, true, true, WriteVerifyTimeout);
             }
         }
 
@@ -2105,7 +2097,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            const byte writeRegNum = 0xD8; // 216 BP_SampleRate_Reg
+            const byte writeRegNum = RegNum_RW_Cfg3; // 216 BP_SampleRate_Reg
             int writeBitPosition;
 
             switch (chNum)
@@ -2134,7 +2126,6 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             byte writeByteData;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
             writeByteData = (setting)
@@ -2151,7 +2142,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum, writeByteData, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeByteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2174,7 +2165,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            const byte writeRegNum = 0xD9; // 217 BP_HalfDuplex_Reg
+            const byte writeRegNum = RegNum_RW_Cfg4; // 217 BP_HalfDuplex_Reg
             int writeBitPosition;
 
             switch (chNum)
@@ -2203,7 +2194,6 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             byte writeByteData;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
             writeByteData = (setting)
@@ -2220,7 +2210,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum, writeByteData, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeByteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2243,7 +2233,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            const byte writeRegNum = 0xDA; // 218 BP_Delay_Reg
+            const byte writeRegNum = RegNum_RW_Cfg5; // 218 BP_Delay_Reg
             int writeBitPosition;
 
             switch (chNum)
@@ -2272,7 +2262,6 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             byte writeByteData;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
             writeByteData = (setting)
@@ -2289,7 +2278,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum, writeByteData, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeByteData, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2312,9 +2301,9 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            const byte writeRegNum1 = 0xD8; // 216 BP_SampleRate_Reg
-            const byte writeRegNum2 = 0xD9; // 217 BP_HalfDuplex_Reg
-            const byte writeRegNum3 = 0xDA; // 218 BP_Delay_Reg
+            const byte writeRegNum1 = RegNum_RW_Cfg3; // 216 BP_SampleRate_Reg
+            const byte writeRegNum2 = RegNum_RW_Cfg4; // 217 BP_HalfDuplex_Reg
+            const byte writeRegNum3 = RegNum_RW_Cfg5; // 218 BP_Delay_Reg
 
             const byte channelBitsMask = (byte)RegNum_RO_Cfg6; // 5,4,3,2,1,0
 
@@ -2324,7 +2313,6 @@ namespace Calvero.Model907.Diagnostics.Models
             byte defaultHalfDuplexMode = (byte)(_rawData[Main][writeRegNum2] | channelBitsMask);
             byte defaultSlowDelay = (byte)(_rawData[Main][writeRegNum3] | channelBitsMask);
 
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
 
 
@@ -2338,17 +2326,17 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum1, defaultHighSampleRate, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum1, defaultHighSampleRate, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum2, defaultHalfDuplexMode, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum2, defaultHalfDuplexMode, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum3, defaultSlowDelay, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum3, defaultSlowDelay, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2370,9 +2358,9 @@ namespace Calvero.Model907.Diagnostics.Models
                 throw new ArgumentNullException("The WriteData delegate for the fpga must be specified (typically I2CDeviceConfig.WriteData(...)).");
             }
 
-            const byte writeRegNum1 = 0xD8; // 216 BP_SampleRate_Reg
-            const byte writeRegNum2 = 0xD9; // 217 BP_HalfDuplex_Reg
-            const byte writeRegNum3 = 0xDA; // 218 BP_Delay_Reg
+            const byte writeRegNum1 = RegNum_RW_Cfg3; // 216 BP_SampleRate_Reg
+            const byte writeRegNum2 = RegNum_RW_Cfg4; // 217 BP_HalfDuplex_Reg
+            const byte writeRegNum3 = RegNum_RW_Cfg5; // 218 BP_Delay_Reg
 
             const byte readDipSwitchRegMask = (byte) RegNum_RO_Cfg6; // 5,4,3,2,1,0
             const byte readEepromDipSwitchRegMask = 0xC0; // 7,6
@@ -2391,7 +2379,6 @@ namespace Calvero.Model907.Diagnostics.Models
             byte writeRegVal2 = (byte)(activeEepromRegVal2 | currentBpHalfDuplexMode);
             byte writeRegVal3 = (byte)(activeEepromRegVal3 | currentBpDelayMode);
 
-            const long writeVerifyTimeout = WriteVerifyTimeout;
             
             // Like WriteBpDefaultSettings, this writes three consecutive registers starting at
             // 0xD8 in one transfer.
@@ -2403,17 +2390,17 @@ namespace Calvero.Model907.Diagnostics.Models
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum1, writeRegVal1, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum1, writeRegVal1, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum2, writeRegVal2, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum2, writeRegVal2, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
 
-            if (!VerifyWriteData(writeRegNum3, writeRegVal3, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum3, writeRegVal3, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2440,7 +2427,6 @@ namespace Calvero.Model907.Diagnostics.Models
 
             const byte clearEepromBpWrite = 0x1F; // clears down all eeprom write bits
             byte writeTmp;
-            const long writeVerifyTimeout = WriteVerifyTimeout;
 
             // Sets bits 5, 6 and 7 of register 0xDB together, requesting saves of sample rate,
             // duplex mode and delay in one write.
@@ -2453,7 +2439,7 @@ namespace Calvero.Model907.Diagnostics.Models
             WriteData(writeRegNum, new byte[] { writeTmp });
             TransactionDelay(FPGATransactionDelay);
 
-            if (!VerifyWriteData(writeRegNum, writeTmp, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeTmp, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2463,7 +2449,7 @@ namespace Calvero.Model907.Diagnostics.Models
             WriteData(writeRegNum, new byte[] { writeTmp });
             TransactionDelay(FPGATransactionDelay);
 
-            if (!VerifyWriteData(writeRegNum, writeTmp, writeVerifyTimeout))
+            if (!VerifyWriteData(writeRegNum, writeTmp, WriteVerifyTimeout))
             {
                 return false; // write failed
             }
@@ -2481,7 +2467,6 @@ namespace Calvero.Model907.Diagnostics.Models
             // Pulses bit 5 of 0xFC, 1 then 0.
             const byte WriteRegNum = 0xFC; // 252
             const int WriteBitPosition = 5;
-            const int WriteVerifyTimeout = 1000; // 1 second write verify timeout
 
             // FPGA logic does not write back into registers (duh), we just singal a trigger high and then set back to low.
             // Write the toggle bit two times to flop the sequencial 'DFF' as a O/P of '0 <= 1 <= 0' (i think)
@@ -2728,12 +2713,12 @@ namespace Calvero.Model907.Diagnostics.Models
 
             const byte writeRegNum = 0xF0; //  240
             const byte clearControlActiveReading = 0x7F; // ~(1<<7), active of all other port settings is not required         
-            const byte setCopyPortSettingToRegistors = 0x80; // (1<<7), Copy everything else in the listed bits
+            const byte setCopyPortSettingToRegisters = 0x80; // (1<<7), Copy everything else in the listed bits
 
             // Bits 0-6 come from the saved port configuration in 0x90, and bit 7 keeps its current
             // value in 0xF0. Example: 0xF0 = 0x80 and 0x90 = 0x2A give 0xAA.
             byte currentPortSettings = (byte)(_rawData[Main][PortConfigEepromStatusReg] & clearControlActiveReading);
-            byte writeByteData = (byte)((_rawData[Main][0xF0] & setCopyPortSettingToRegistors) | currentPortSettings);
+            byte writeByteData = (byte)((_rawData[Main][writeRegNum] & setCopyPortSettingToRegisters) | currentPortSettings);
             return WriteData(writeRegNum, new byte[] { writeByteData });
 
         }
@@ -2812,7 +2797,7 @@ namespace Calvero.Model907.Diagnostics.Models
                                 ? _rawData[Main][writeRegNum].SetBit(writeBitPosition)
                                 : _rawData[Main][writeRegNum].ClearBit(writeBitPosition);
 
-            var writeCounterFifo = WriteData(writeRegNum, new byte[] { writeByteData });
+            var writeResult = WriteData(writeRegNum, new byte[] { writeByteData });
 
             if (verify)
             {
@@ -2822,7 +2807,7 @@ namespace Calvero.Model907.Diagnostics.Models
             }
             else
             {
-                return writeCounterFifo;
+                return writeResult;
             }
         }
 
@@ -3011,8 +2996,8 @@ namespace Calvero.Model907.Diagnostics.Models
 
             var serChTerminationEnable = true;
 
-            var backplaneHighSampleRate = false;
-            var backplaneHalfDuplex = false;
+            var ignoreVideoClamp = false;
+            var enableEepromDipSwSettings = false;
             bool allOk = true;
 
             // Set card Config to default Dip SW Settings
@@ -3072,10 +3057,10 @@ namespace Calvero.Model907.Diagnostics.Models
             allOk &= WriteSerChTerminator(fpgaChToModifyRemoteInt, serChTerminationEnable);
 
             // Preset Ignore Video Clamp to 0 to ignore the clamps
-            allOk &= WriteIgnoreVideoClamp(backplaneHighSampleRate);
+            allOk &= WriteIgnoreVideoClamp(ignoreVideoClamp);
 
             // Ensure the Backplaned is not taking over
-            allOk &= WriteSwitchTakeover(backplaneHalfDuplex);
+            allOk &= WriteSwitchTakeover(enableEepromDipSwSettings);
 
             //  Write EEPROM for The Changes Above
             allOk &= SaveExtendedSettings();
