@@ -123,7 +123,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // For internal calibration the slope is 1 and the offset 0, which leaves only the
                 // fixed unit scale. Otherwise the slope comes from A2 bytes 84-85 and the signed
                 // offset from bytes 86-87.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(84);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(84);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(86, true);
                 return new AnalogTag("Temperature", "°C")
                 {
@@ -148,7 +148,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Voltage calibration uses A2 bytes 88-89 for the slope and bytes 90-91 for the
                 // offset.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(88);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(88);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(90, true);
                 return new AnalogTag("Voltage", "V")
                 {
@@ -173,7 +173,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Bias calibration uses A2 bytes 76-77 for the slope and bytes 78-79 for the
                 // offset.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(76);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(76);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(78, true);
                 return new AnalogTag("Tx Bias", "mA")
                 {
@@ -198,7 +198,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Tx power calibration uses A2 bytes 80-81 for the slope and bytes 82-83 for the
                 // offset.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(80);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(80);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(82, true);
                 return new AnalogTag("Tx Power", "dBm")
                 {
@@ -298,7 +298,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// The slope is an unsigned fixed-point value: the whole part is in the first byte and
         /// 1/256ths are in the second. Example: bytes 1 and 128 give 1.5.
         /// </summary>
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             return (double)_rawData[A2][startIndex] + ((double)_rawData[A2][startIndex + 1] / 256);
         }

@@ -39,8 +39,8 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                byte identifier = _rawData[A0][0];
-                byte connectorCode = _rawData[A0][2];
+                byte identifier = _rawData[A0][IdentifierReg];
+                byte connectorCode = _rawData[A0][ConnectorReg];
                 // Only the identifier and connector code form the key here. Unlike the SDI model,
                 // no transceiver byte is appended, so there is only one lookup.
                 var identifierConnectorCode = (identifier << 8) | connectorCode;
@@ -63,7 +63,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Identifier")]
         public byte Identifier
         {
-            get { return _rawData[A0][0]; }
+            get { return _rawData[A0][IdentifierReg]; }
             set { /*Read Only. Do nothing.*/ }
         }
 
@@ -72,7 +72,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Connector Code")]
         public byte SfpConnectorCode
         {
-            get { return _rawData[A0][2]; }
+            get { return _rawData[A0][ConnectorReg]; }
             set { /*Read Only. Do nothing.*/ }
         }
 
@@ -201,7 +201,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Internal calibration means slope 1 and offset 0. Otherwise the 8.8 fixed-point
                 // slope is read from A2 bytes 84-85.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(84);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(84);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(86, true);
                 return new AnalogTag("Temperature", "°C")
                 {
@@ -223,7 +223,7 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(88);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(88);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(90, true);
                 return new AnalogTag("Voltage", "V")
                 {
@@ -273,7 +273,7 @@ namespace Calvero.Model907.Diagnostics.Models
         #endregion Analog Values
 
         #region Helper Methods
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // The first byte is the integer part and the second byte is the fraction in 1/256
             // steps, so bytes 2 and 64 give 2.25.

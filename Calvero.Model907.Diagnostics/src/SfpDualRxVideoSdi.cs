@@ -70,7 +70,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Identifier")]
         public byte Identifier
         {
-            get { return _rawData[A0][0]; }
+            get { return _rawData[A0][IdentifierReg]; }
             set { /*Read Only. Do nothing.*/ }
         }
 
@@ -79,7 +79,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Connector Code")]
         public byte SfpConnectorCode
         {
-            get { return _rawData[A0][2]; }
+            get { return _rawData[A0][ConnectorReg]; }
             set { /*Read Only. Do nothing.*/ }
         }
 
@@ -252,7 +252,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // Internally calibrated modules use slope 1 and offset 0. Otherwise the slope at
                 // A2 bytes 84-85 is an unsigned 8.8 fixed-point value: bytes 1 and 128 give 1 +
                 // 128/256 = 1.5.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(84);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(84);
                 // The external offset is a signed big-endian value. It is added to the
                 // slope-corrected counts before scaling, so it is in raw count units.
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(86, true); 
@@ -278,7 +278,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Voltage uses its own slope at A2 bytes 88-89 and offset at bytes 90-91. The same
                 // internal-calibration bit chooses between those and the identity values.
-                var slope = InternallyCalibrated ? 1 : CalculateExternallylCalibratedSlope(88);
+                var slope = InternallyCalibrated ? 1 : CalculateExternallyCalibratedSlope(88);
                 var offset = InternallyCalibrated ? 0 : _rawData[A2].ToInt16(90, true);
                 return new AnalogTag("Voltage", "V")
                 {
@@ -327,7 +327,7 @@ namespace Calvero.Model907.Diagnostics.Models
         #endregion Analog Values
 
         #region Helper Methods
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // The integer part is taken from the first byte and the fraction from the second, in
             // steps of 1/256.

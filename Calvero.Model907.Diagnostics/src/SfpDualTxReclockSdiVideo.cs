@@ -280,7 +280,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // When the module is internally calibrated, slope 1 and offset 0 leave the counts
                 // unchanged. Otherwise the slope comes from A2[84..85] and the offset from
                 // A2[86..87], and both are applied before scaling.
-                var slope = (InternallyCalibrated) ? 1 : CalculateExternallylCalibratedSlope(84);
+                var slope = (InternallyCalibrated) ? 1 : CalculateExternallyCalibratedSlope(84);
                 var offset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(86, true);
 
                 // Each read builds a new AnalogTag from the current raw bytes. With slope 1 and
@@ -308,7 +308,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Voltage uses its own calibration pair, slope at A2[88..89] and offset at
                 // A2[90..91], and the same internal/external rule as temperature.
-                var slope = (InternallyCalibrated) ? 1 : CalculateExternallylCalibratedSlope(88);
+                var slope = (InternallyCalibrated) ? 1 : CalculateExternallyCalibratedSlope(88);
                 var offset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(90, true);
 
                 // Voltage words are unsigned, unlike temperature. Each step is 0.1 mV, so a raw
@@ -369,23 +369,23 @@ namespace Calvero.Model907.Diagnostics.Models
         /// The integer part of the slope comes from the first byte and the fraction from the second
         /// byte divided by 256. For example, bytes 1 and 128 give 1 + 0.5 = 1.5.
         /// </summary>
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             return _rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256.0);
         }
 
         private double CalculateExternallyCalibratedRxPower(ushort adCounts)
         {
-            var rxPowerSlopeMSB = _rawData[A2].ToSingle(56, true);
-            var rxPowerSlope = _rawData[A2].ToSingle(60, true);
-            var rxPowerOffsetMSB = _rawData[A2].ToSingle(64, true);
-            var rxPowerOffset = _rawData[A2].ToSingle(68, true);
-            var rxPowerOffsetLSB = _rawData[A2].ToSingle(72, true);
+            var rxPwrCoeff4 = _rawData[A2].ToSingle(56, true);
+            var rxPwrCoeff3 = _rawData[A2].ToSingle(60, true);
+            var rxPwrCoeff2 = _rawData[A2].ToSingle(64, true);
+            var rxPwrCoeff1 = _rawData[A2].ToSingle(68, true);
+            var rxPwrCoeff0 = _rawData[A2].ToSingle(72, true);
 
-            return (rxPowerSlopeMSB * Math.Pow(adCounts, 4) +
-                    rxPowerSlope * Math.Pow(adCounts, 3) +
-                    rxPowerOffsetMSB * Math.Pow(adCounts, 2) +
-                    (double)rxPowerOffset * adCounts + rxPowerOffsetLSB) * 0.0001;
+            return (rxPwrCoeff4 * Math.Pow(adCounts, 4) +
+                    rxPwrCoeff3 * Math.Pow(adCounts, 3) +
+                    rxPwrCoeff2 * Math.Pow(adCounts, 2) +
+                    (double)rxPwrCoeff1 * adCounts + rxPwrCoeff0) * 0.0001;
         }
 
         /// <summary>

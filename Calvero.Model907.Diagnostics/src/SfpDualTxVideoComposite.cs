@@ -73,14 +73,14 @@ namespace Calvero.Model907.Diagnostics.Models
         [Category("Identifier"), Description("SFP Identifier. Table A0, Byte[0]"), DisplayName("SFP Identifier")]
         public byte Identifier
         {
-            get { return _rawData[A0][0]; }
+            get { return _rawData[A0][IdentifierReg]; }
             set { }
         }
 
         [Category("Connector"), Description("SFP Connector Code. Table A0, Byte[2]"), DisplayName("SFP Connector Code")]
         public byte SfpConnectorCode
         {
-            get { return _rawData[A0][2]; }
+            get { return _rawData[A0][ConnectorReg]; }
             set { }
         }
 
@@ -187,7 +187,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The value is 1/256 °C per count and is read signed. For example, 6400 gives
                 // 25.000 °C.
                 double scaleFactor = 0.00390625;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(84);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(84);
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(86, true);
 
                 AnalogTag tag = new AnalogTag("Temperature", "°C");
@@ -212,7 +212,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The value is 100 µV per count and is read unsigned. For example, 33000 gives
                 // 3.300 V.
                 double scaleFactor = 0.0001;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(88);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(88);
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(90, true);
 
                 AnalogTag tag = new AnalogTag("Voltage", "V");
@@ -256,10 +256,10 @@ namespace Calvero.Model907.Diagnostics.Models
             _analogTags = GetType().GetProperties().Where(p => p.PropertyType == typeof(AnalogTag)).ToList();
         }
 
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // This is an 8.8 fixed-point slope. For example, bytes 2 and 64 give 2.25.
-            return (double)(_rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256D));
+            return _rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256D);
         }
 
         private double CalculateExternallyCalibratedRxPower(ushort adCounts)
@@ -270,7 +270,7 @@ namespace Calvero.Model907.Diagnostics.Models
             float c1 = _rawData[A2].ToSingle(68, true);
             float c0 = _rawData[A2].ToSingle(72, true);
 
-            double mW = c4 * (Math.Pow((double)adCounts, 4)) + c3 * (Math.Pow((double)adCounts, 3)) + c2 * (Math.Pow((double)adCounts, 2)) + ((double)c1 * (double)adCounts) + c0;
+            double mW = c4 * (Math.Pow(adCounts, 4)) + c3 * (Math.Pow(adCounts, 3)) + c2 * (Math.Pow(adCounts, 2)) + ((double)c1 * (double)adCounts) + c0;
 
             return mW * .0001;
         }

@@ -65,14 +65,14 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Byte 0 becomes the high byte and byte 2 the low byte, the same layout the
                 // factory uses. For example, 0x03 and 0x22 give 0x0322.
-                byte spareByte = _rawData[A0][IdentifierReg];
-                byte sfpIdByte = _rawData[A0][ConnectorReg];
-                int sfpId = (spareByte << 8 | sfpIdByte);
+                byte identifier = _rawData[A0][IdentifierReg];
+                byte connectorCode = _rawData[A0][ConnectorReg];
+                int identifierConnectorCode = (identifier << 8 | connectorCode);
                 // Any combination with no matching enum member is reported as Unknown rather than
                 // as an undefined enum value.
-                if (Enum.IsDefined(typeof(SfpMsaAndNonMsaId), sfpId))
+                if (Enum.IsDefined(typeof(SfpMsaAndNonMsaId), identifierConnectorCode))
                 {
-                    return (SfpMsaAndNonMsaId)sfpId;
+                    return (SfpMsaAndNonMsaId)identifierConnectorCode;
                 }
                 else
                 {
@@ -89,7 +89,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Identifier")]
         public byte Identifier
         {
-            get { return _rawData[A0][0]; }
+            get { return _rawData[A0][IdentifierReg]; }
             set { }
         }
 
@@ -123,7 +123,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("SFP Connector Code")]
         public byte SfpConnectorCode
         {
-            get { return _rawData[A0][2]; }
+            get { return _rawData[A0][ConnectorReg]; }
             set { }
         }
 
@@ -197,7 +197,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // For internal calibration the slope is 1 and the offset is 0, so the raw value
                 // passes through unchanged. Otherwise both come from the A2 calibration constants.
-                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallylCalibratedSlope(84);
+                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallyCalibratedSlope(84);
                 // The offset is signed and applied in raw counts, before the unit scaling.
                 double o = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(86, true);
 
@@ -221,7 +221,7 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallylCalibratedSlope(88);
+                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallyCalibratedSlope(88);
                 double o = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(90, true);
 
                 return new AnalogTag("Voltage", "V")
@@ -244,7 +244,7 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallylCalibratedSlope(76);
+                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallyCalibratedSlope(76);
                 double o = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(78, true);
 
                 return new AnalogTag("Tx Bias", "mA")
@@ -267,7 +267,7 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallylCalibratedSlope(80);
+                double s = (InternallyCalibrated) ? 1 : this.CalculateExternallyCalibratedSlope(80);
                 double o = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(82, true);
 
                 return new AnalogTag("Tx Power", "dBm")
@@ -386,7 +386,7 @@ namespace Calvero.Model907.Diagnostics.Models
             _analogTags = this.GetType().GetProperties().Where(p => p.PropertyType == typeof(AnalogTag)).ToList();
         }
 
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // This is an unsigned 8.8 fixed-point slope. Bytes 0x01 and 0x80 give 1 + 128/256 =
             // 1.5.

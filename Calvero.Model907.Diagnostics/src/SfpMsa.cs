@@ -10,7 +10,7 @@ namespace Calvero.Model907.Diagnostics.Models
 {
 	/// <summary>
 	///   Decodes and formats data from SFP Multi-Source Agreement and Common management 
-	///   interface (SETA INF-8472). 
+	///   interface (SFF-8472). 
 	///   <para>
 	///   Use TypeConverter to enable expanding of sub-elements. Attribute located before property definition (not property get!)
 	///   </para>
@@ -220,7 +220,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // the scale factor.
                 var slope = InternallyCalibrated ?
                      1.0
-                    : CalculateExternallylCalibratedSlope(TemperatureExternalCalibKeypointSlope);
+                    : CalculateExternallyCalibratedSlope(TemperatureExternalCalibKeypointSlope);
 
                 var offset = InternallyCalibrated ?
                      0.0
@@ -253,7 +253,7 @@ namespace Calvero.Model907.Diagnostics.Models
 			{
                 var slope = InternallyCalibrated ?
                      1.0
-                    : CalculateExternallylCalibratedSlope(VoltageExternalCalibKeypointSlope);
+                    : CalculateExternallyCalibratedSlope(VoltageExternalCalibKeypointSlope);
 
                 var offset = InternallyCalibrated ?
                      0.0
@@ -286,7 +286,7 @@ namespace Calvero.Model907.Diagnostics.Models
 			{
                 var slope = InternallyCalibrated ?
                      1.0
-                    : CalculateExternallylCalibratedSlope(TxBiasExternalCalibKeypointSlope);
+                    : CalculateExternallyCalibratedSlope(TxBiasExternalCalibKeypointSlope);
 
                 var offset = InternallyCalibrated ?
                      0.0
@@ -319,7 +319,7 @@ namespace Calvero.Model907.Diagnostics.Models
 			{
                 var slope = InternallyCalibrated ?
                      1.0
-                    : CalculateExternallylCalibratedSlope(TxPowerExternalCalibKeypointSlope);
+                    : CalculateExternallyCalibratedSlope(TxPowerExternalCalibKeypointSlope);
 
                 var offset = InternallyCalibrated ?
                      0.0
@@ -429,7 +429,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// The slope is an unsigned fixed-point value with an 8-bit fraction: integer byte 1 with
         /// fraction byte 128 gives 1 + 128/256 = 1.5.
         /// </summary>
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // The slope and offset offsets are indexed into the A2 table, the same table that
             // holds the thresholds and readings.

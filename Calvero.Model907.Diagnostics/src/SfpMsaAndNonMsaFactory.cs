@@ -64,16 +64,16 @@ namespace Calvero.Model907.Diagnostics.Models
             }
 
             // Byte 0 forms the high byte and byte 2 the low byte, matching SfpGbe.Id.
-            byte spareByte  = rawDataA0[SfpIDRegNum];
-            byte sfpIdByte  = rawDataA0[SfpConnectorRegNum];
-            byte SfpIdByte3 = rawDataA0[SfpTransceiverRegNum1];
+            byte identifier      = rawDataA0[SfpIDRegNum];
+            byte connectorCode   = rawDataA0[SfpConnectorRegNum];
+            byte transceiverCode = rawDataA0[SfpTransceiverRegNum1];
 
             // combine to form a single value
-            int sfpId = spareByte << 8 | sfpIdByte;
-            int sfpIdAlt = 0;
+            int identifierConnectorCode = identifier << 8 | connectorCode;
+            int identifierConnectorCodeTransceiverCode = 0;
 
             // The cast succeeds for any int value. Whether the value is defined is checked below.
-            SfpMsaAndNonMsaId sfpMsaAndNonMsaId = (SfpMsaAndNonMsaId)sfpId;
+            SfpMsaAndNonMsaId sfpMsaAndNonMsaId = (SfpMsaAndNonMsaId)identifierConnectorCode;
 
             // MSA memory identifier not set for 0b0000_0000, SFF-8472 Table 5-1
             if (sfpMsaAndNonMsaId == SfpMsaAndNonMsaId.Unknown)
@@ -85,11 +85,11 @@ namespace Calvero.Model907.Diagnostics.Models
             if (!Enum.IsDefined(typeof(SfpMsaAndNonMsaId), sfpMsaAndNonMsaId))
             {
                 // look at the 3rd byte from transceiver type
-                sfpIdAlt = sfpId << 8 | SfpIdByte3;
+                identifierConnectorCodeTransceiverCode = identifierConnectorCode << 8 | transceiverCode;
 
-                if (Enum.IsDefined(typeof(SfpMsaAndNonMsaId), (SfpMsaAndNonMsaId)sfpIdAlt))
+                if (Enum.IsDefined(typeof(SfpMsaAndNonMsaId), (SfpMsaAndNonMsaId)identifierConnectorCodeTransceiverCode))
                 {
-                    sfpMsaAndNonMsaId = (SfpMsaAndNonMsaId)sfpIdAlt;
+                    sfpMsaAndNonMsaId = (SfpMsaAndNonMsaId)identifierConnectorCodeTransceiverCode;
                 }
                 else
                 {

@@ -255,7 +255,7 @@ namespace Calvero.Model907.Diagnostics.Models {
             get {
                 // Temperature slope and offset are read from A2 bytes 84-85 and 86-87. Voltage
                 // uses 88-91, Tx bias uses 76-79, and Tx power uses 80-83.
-                double temperatureSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallylCalibratedSlope(84);
+                double temperatureSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallyCalibratedSlope(84);
                 // The offset is a signed 16-bit value. Temperature counts are also read as signed
                 // values, so readings below zero decode correctly.
                 double tOffset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(86, true);
@@ -279,7 +279,7 @@ namespace Calvero.Model907.Diagnostics.Models {
         [Category("A/D Values"), Description("Internally measured tranceiver supply voltage (V). Bytes[98-99]"), DisplayName("Voltage (V)"), TypeConverter(typeof(ExpandableObjectConverter))]
         public AnalogTag Voltage {
             get {
-                double voltageSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallylCalibratedSlope(88);
+                double voltageSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallyCalibratedSlope(88);
                 double vOffset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(90, true);
                 return new AnalogTag("Voltage", "V") {
                     HighAlarm = ScaleAnalogValue(_rawData[A2].ToUInt16(8, true), 0.0001, voltageSlope, vOffset, 3),
@@ -300,7 +300,7 @@ namespace Calvero.Model907.Diagnostics.Models {
         [Category("A/D Values"), Description("Internally measured Transmit Bias Current (mA). Bytes[100-101]"), DisplayName("Tx Bias Current (mA)"), TypeConverter(typeof(ExpandableObjectConverter))]
         public AnalogTag TxBias {
             get {
-                double txBiasSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallylCalibratedSlope(76);
+                double txBiasSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallyCalibratedSlope(76);
                 double tbOffset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(78, true);
                 return new AnalogTag("Tx Bias", "mA") {
                     HighAlarm = ScaleAnalogValue(_rawData[A2].ToUInt16(16, true), 0.002, txBiasSlope, tbOffset, 3),
@@ -323,7 +323,7 @@ namespace Calvero.Model907.Diagnostics.Models {
         [Category("A/D Values"), Description("Internally measured Transmit Output Power (dBm). Bytes[102-103]"), DisplayName("Tx Output Power (dBm)"), TypeConverter(typeof(ExpandableObjectConverter))]
         public AnalogTag TxPwr {
             get {
-                double txPwrSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallylCalibratedSlope(80);
+                double txPwrSlope = (InternallyCalibrated) ? 1.0 : CalculateExternallyCalibratedSlope(80);
                 double tpOffset = (InternallyCalibrated) ? 0 : _rawData[A2].ToInt16(82, true);
                 return new AnalogTag("Tx Power", "dBm") {
                     HighAlarm = ConvertTodBm(ScaleAnalogValue(_rawData[A2].ToUInt16(24, true), 0.0001, txPwrSlope, tpOffset, 9), 3),
@@ -434,7 +434,7 @@ namespace Calvero.Model907.Diagnostics.Models {
         /// Each table is 256 bytes, and every fixed offset read in this class must stay below that
         /// size.
         /// </summary>
-        readonly static Dictionary<string, int> RawDataConfigs = new Dictionary<string, int>() { { "A0", 256 }, { "A2", 256 }, { "B2", 256 } };
+        readonly static Dictionary<string, int> RawDataConfigs = new Dictionary<string, int>() { { A0, RawDataLengthA0 }, { A2, RawDataLengthA2 }, { B2, RawDataLengthB2 } };
 
         #region Constant Definition
         // Base address for Identifier
@@ -484,7 +484,7 @@ namespace Calvero.Model907.Diagnostics.Models {
         /// <summary>
         /// Calculate Slope for externally calibrated SFP
         /// </summary>
-        private double CalculateExternallylCalibratedSlope(int startIndex) {
+        private double CalculateExternallyCalibratedSlope(int startIndex) {
             // Slope is an unsigned 8.8 fixed-point value: the integer part is in the first byte
             // and the fraction in the second. For example, bytes 1 and 128 give 1 + 128/256 = 1.5.
             return _rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256.0);

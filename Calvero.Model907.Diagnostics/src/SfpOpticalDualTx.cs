@@ -78,7 +78,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [Category("Identifier"), Description("SFP Identifier. Table A0, Byte[0]"), DisplayName("SFP Identifier")]
         public byte Identifier
         {
-            get { return _rawData[A0][0]; }
+            get { return _rawData[A0][IdentifierReg]; }
             set { } 
         }
         
@@ -107,7 +107,7 @@ namespace Calvero.Model907.Diagnostics.Models
         [Category("Connector"), Description("SFP Connector Code. Table A0, Byte[2]"), DisplayName("SFP Connector Code")]
         public byte SfpConnectorCode
         {
-            get { return _rawData[A0][2]; }
+            get { return _rawData[A0][ConnectorReg]; }
             set { }
         }
 
@@ -216,7 +216,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // readings below zero are possible. For example, 6400 gives 25.000 °C and -2560
                 // gives -10.000 °C.
                 double scaleFactor = 0.00390625;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(84);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(84);
                 // The offset is applied in raw counts, before scaling.
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(86, true);
 
@@ -242,7 +242,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The value is 100 µV per count and is read unsigned. For example, 33000 gives
                 // 3.300 V.
                 double scaleFactor = 0.0001;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(88);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(88);
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(90, true);
 
                 AnalogTag tag = new AnalogTag("Voltage", "V");
@@ -266,7 +266,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 int decimals = 3;
                 // The value is 2 µA per count. For example, 5000 gives 10.000 mA.
                 double scaleFactor = 0.002;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(76);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(76);
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(78, true);
 
                 AnalogTag tag = new AnalogTag("Tx Bias", "mA");
@@ -291,7 +291,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 // The value is 0.1 µW per count, giving mW. For example, 10000 gives 1 mW, which
                 // is 0 dBm, and 5000 gives -3.010 dBm.
                 double scaleFactor = 0.0001;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(80);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(80);
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[A2].ToInt16(82, true);
 
                 AnalogTag tag = new AnalogTag("Tx Power Port 1", "dBm");
@@ -317,7 +317,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 int decimals = 3;
                 double scaleFactor = 0.0001;
-                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallylCalibratedSlope(80);
+                double slope = (InternallyCalibrated) ? (double)1 : CalculateExternallyCalibratedSlope(80);
                 // Port 2 reads its offset and its counts from table B2 at the same offsets that
                 // port 1 uses in A2.
                 double offset = (InternallyCalibrated) ? (double)0 : (double)_rawData[B2].ToInt16(82, true);
@@ -367,11 +367,11 @@ namespace Calvero.Model907.Diagnostics.Models
             _analogTags = GetType().GetProperties().Where(p => p.PropertyType == typeof(AnalogTag)).ToList();
         }
 
-        private double CalculateExternallylCalibratedSlope(int startIndex)
+        private double CalculateExternallyCalibratedSlope(int startIndex)
         {
             // This is an unsigned 8.8 fixed-point number: the integer part is in the first byte
             // and the fraction in the second. For example, bytes 1 and 128 give 1.5.
-            return (double)(_rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256D));
+            return _rawData[A2][startIndex] + (_rawData[A2][startIndex + 1] / 256D);
         }
 
         private double CalculateExternallyCalibratedRxPower(ushort adCounts)
@@ -385,7 +385,7 @@ namespace Calvero.Model907.Diagnostics.Models
             float c0 = _rawData[A2].ToSingle(72, true);
 
             // The result is in 0.1 µW units, and the final multiplication converts it to mW.
-            double mW = c4 * (Math.Pow((double)adCounts, 4)) + c3 * (Math.Pow((double)adCounts, 3)) + c2 * (Math.Pow((double)adCounts, 2)) + ((double)c1 * (double)adCounts) + c0;
+            double mW = c4 * (Math.Pow(adCounts, 4)) + c3 * (Math.Pow(adCounts, 3)) + c2 * (Math.Pow(adCounts, 2)) + ((double)c1 * (double)adCounts) + c0;
 
             return mW * .0001;
         }

@@ -283,7 +283,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Internally calibrated modules report finished values, so slope 1 and offset 0
                 // leave the counts unchanged; otherwise slope and offset come from table A2.
-                double slope = (InternallyCalibrated) ? 1 : CalculateExternallylCalibratedSlope(84);
+                double slope = (InternallyCalibrated) ? 1 : CalculateExternallyCalibratedSlope(84);
                 double offset = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(86, true);
                 return new AnalogTag("Temperature", "°C")
                 {
@@ -303,7 +303,7 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // External calibration reads the voltage slope at A2 bytes 88-89 and the offset at
                 // 90-91, alongside the temperature pair at 84-87.
-                double slope = (InternallyCalibrated) ? 1 : CalculateExternallylCalibratedSlope(88);
+                double slope = (InternallyCalibrated) ? 1 : CalculateExternallyCalibratedSlope(88);
                 double offset = (InternallyCalibrated) ? 0 : (double)_rawData[A2].ToInt16(90, true);
                 return new AnalogTag("Voltage", "V")
                 {
@@ -352,7 +352,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// Slope is an unsigned fixed-point value with 8 integer and 8 fraction bits, so bytes 0x01
         /// 0x80 give 1 + 128/256 = 1.5.
         /// </summary>
-        double CalculateExternallylCalibratedSlope(int startIndex)
+        double CalculateExternallyCalibratedSlope(int startIndex)
         {
             return (double)_rawData[A2][startIndex] + ((double)_rawData[A2][startIndex + 1] / 256.0);
         }
@@ -369,8 +369,8 @@ namespace Calvero.Model907.Diagnostics.Models
             float rX1 = _rawData[A2].ToSingle(68, true);
             float rX0 = _rawData[A2].ToSingle(72, true);
 
-            return ((rX4 * Math.Pow((double)adCounts, 4)) + (rX3 * Math.Pow((double)adCounts, 3)) +
-                    (rX2 * Math.Pow((double)adCounts, 2)) + (rX1 * (double)adCounts) + rX0) * 0.0001;
+            return ((rX4 * Math.Pow(adCounts, 4)) + (rX3 * Math.Pow(adCounts, 3)) +
+                    (rX2 * Math.Pow(adCounts, 2)) + (rX1 * (double)adCounts) + rX0) * 0.0001;
         }
 
         double ScaleAnalogValue(double ADCounts, double scaleFactor, double slope, double offset, int numDecimals)

@@ -79,8 +79,8 @@ namespace Calvero.Model907.Diagnostics.Models
 		{
 			get
 			{
-				var firstByte = _rawData[A0][0];
-				var secondByte = _rawData[A0][2];
+				var firstByte = _rawData[A0][IdentifierReg];
+				var secondByte = _rawData[A0][ConnectorReg];
 				// Byte 0 forms the high byte and byte 2 the low byte. For example, 0x80 and 0x22
 				// give 0x8022. Combinations not defined in the enum map to Unknown.
 				int word = (firstByte << 8) | secondByte;
@@ -363,9 +363,9 @@ namespace Calvero.Model907.Diagnostics.Models
 				// counts through unchanged. Otherwise the calibration constants come from table
 				// A2.
 				double slope = InternallyCalibrated ? 1 : 
-					CalculateExternallylCalibratedSlope(84);
+					CalculateExternallyCalibratedSlope(84);
 				double offset = InternallyCalibrated ? 0 : 
-					(Int16)_rawData[A2].ToInt16(86);
+					_rawData[A2].ToInt16(86);
 
 				// Thresholds and the measured value go through the same slope, offset and scale,
 				// so they stay directly comparable. Limits are read from A2 bytes 0-7 and the
@@ -401,7 +401,7 @@ namespace Calvero.Model907.Diagnostics.Models
 			{
 				// Voltage uses 0.0001 V per count. With slope 1, counts 33000 give 3.3 V.
 				double slope = InternallyCalibrated ? 1 :
-					CalculateExternallylCalibratedSlope(88);
+					CalculateExternallyCalibratedSlope(88);
 				double offset = InternallyCalibrated ? 0 :
 					_rawData[A2].ToInt16(90);
 
@@ -465,7 +465,7 @@ namespace Calvero.Model907.Diagnostics.Models
 		/// The slope is unsigned fixed point: the first byte is the integer part and the second is
 		/// a fraction in 1/256 steps. For example, bytes 0x01, 0x80 give 1 + 128/256 = 1.5.
 		/// </summary>
-		private double CalculateExternallylCalibratedSlope(int startIndex)
+		private double CalculateExternallyCalibratedSlope(int startIndex)
 		{
 			return _rawData[A2][startIndex] + _rawData[A2][startIndex + 1] / 256.0;
 		}
