@@ -950,7 +950,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhyControl ? _rawData[Main][register].SetBit((int)bitNum) : _rawData[Main][register].ClearBit((int)bitNum);
+            bytetoWrite = enablePhyControl ? _rawData[Main][register].SetBit(bitNum) : _rawData[Main][register].ClearBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }
@@ -981,7 +981,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhyChangeMasterSlave ? _rawData[Main][register].SetBit((int)bitNum) : _rawData[Main][register].ClearBit((int)bitNum);
+            bytetoWrite = enablePhyChangeMasterSlave ? _rawData[Main][register].SetBit(bitNum) : _rawData[Main][register].ClearBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }
@@ -1012,7 +1012,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhyMasterSlave ? _rawData[Main][register].SetBit((int)bitNum) : _rawData[Main][register].ClearBit((int)bitNum);
+            bytetoWrite = enablePhyMasterSlave ? _rawData[Main][register].SetBit(bitNum) : _rawData[Main][register].ClearBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }
@@ -1043,7 +1043,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhy1000BT ? _rawData[Main][register].ClearBit((int)bitNum) : _rawData[Main][register].SetBit((int)bitNum);
+            bytetoWrite = enablePhy1000BT ? _rawData[Main][register].ClearBit(bitNum) : _rawData[Main][register].SetBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }
@@ -1074,7 +1074,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhy100BT ? _rawData[Main][register].ClearBit((int)bitNum) : _rawData[Main][register].SetBit((int)bitNum);
+            bytetoWrite = enablePhy100BT ? _rawData[Main][register].ClearBit(bitNum) : _rawData[Main][register].SetBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }
@@ -1105,7 +1105,7 @@ namespace Calvero.Model907.Diagnostics.Models
                 default: throw new ArgumentOutOfRangeException("portNum", "Invalid port number specified. [" + portNum + "]");
             }
             //Write current register value with bit changed to either zero or one. (manual clear required)
-            bytetoWrite = enablePhy10BT ? _rawData[Main][register].ClearBit((int)bitNum) : _rawData[Main][register].SetBit((int)bitNum);
+            bytetoWrite = enablePhy10BT ? _rawData[Main][register].ClearBit(bitNum) : _rawData[Main][register].SetBit(bitNum);
 
             return WriteData(register, new[] { bytetoWrite });
         }

@@ -316,10 +316,10 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Bits 3-1 select the mode, so 0x0E keeps only those. For example, 0xF8 =
                 // 0b01011001 masks to 0b1000, which sets only index 0 (Balanced).
-                byte test = (byte)(_rawData[Main][0xF8] & 0x0E);
-                _videoQualityModeSelected[0] = test == 0b1000 ? true : false;
-                _videoQualityModeSelected[1] = test == 0b0000 ? true : false;
-                _videoQualityModeSelected[2] = test == 0b1110 ? true : false;
+                byte qualityModeBits = (byte)(_rawData[Main][0xF8] & 0x0E);
+                _videoQualityModeSelected[0] = qualityModeBits == 0b1000 ? true : false;
+                _videoQualityModeSelected[1] = qualityModeBits == 0b0000 ? true : false;
+                _videoQualityModeSelected[2] = qualityModeBits == 0b1110 ? true : false;
 
                 return _videoQualityModeSelected;
             }
@@ -385,10 +385,10 @@ namespace Calvero.Model907.Diagnostics.Models
                 // as equal.
                 byte clearBits = 0b11111110;
 
-                byte test2 = (byte)(_rawData[Main][0xF8] & clearBits);
-                byte test1 = (byte)(_rawData[Main][0x1E] & clearBits);
+                byte featureReg2Bits = (byte)(_rawData[Main][0xF8] & clearBits);
+                byte featureReg1Bits = (byte)(_rawData[Main][0x1E] & clearBits);
 
-                if (test2 == test1)
+                if (featureReg2Bits == featureReg1Bits)
                 {
                     boolValue = false;
                 }
@@ -680,11 +680,11 @@ namespace Calvero.Model907.Diagnostics.Models
             // Read-modify-write on the cached 0xF8 byte, keeping bits 7-4 and bit 0. Unknown
             // (0xFF) has every bit set, so passing it would set bits 7-4 and 0 as well as the mode
             // bits.
-            byte modeGroup1 = (byte)((_rawData[Main][0xF8] & 0b11110001) | (byte)qualityMode); //preserve all bits except #3-1
+            byte modeGroup2 = (byte)((_rawData[Main][0xF8] & 0b11110001) | (byte)qualityMode); //preserve all bits except #3-1
             return WriteData(0xF8,
                 new byte[]
                     { 
-                        modeGroup1 
+                        modeGroup2 
                     });
         }
 
@@ -767,26 +767,26 @@ namespace Calvero.Model907.Diagnostics.Models
 
             bool bitSet = false;
 
-            bitSet = _rawData[Main][(int)regNum].BitIsSet(bitNum);   // confirms all good as expected state before entering write
+            bitSet = _rawData[Main][regNum].BitIsSet(bitNum);   // confirms all good as expected state before entering write
 
             if (setOrClear)
             {
                 if (bitSet) return true;    // confirms all good as expected state before entering write
 
-                byte value = _rawData[Main][(int)regNum].SetBit(bitNum);
+                byte value = _rawData[Main][regNum].SetBit(bitNum);
                 // Only the single byte at regNum is written, and every other bit comes from the
                 // cached copy, so a stale cache writes stale neighbour bits.
                 bool ret = WriteData(regNum, new byte[] { value });
-                bitSet = _rawData[Main][(int)regNum].BitIsSet(bitNum);   // confirms all good as expected state after write
+                bitSet = _rawData[Main][regNum].BitIsSet(bitNum);   // confirms all good as expected state after write
                 return ret & bitSet;
             }
             else
             {
                 if (!bitSet) return true;   // confirms all good as expected state before entering write                
 
-                byte value = _rawData[Main][(int)regNum].ClearBit(bitNum);
+                byte value = _rawData[Main][regNum].ClearBit(bitNum);
                 bool ret = WriteData(regNum, new byte[] { value });
-                bitSet = _rawData[Main][(int)regNum].BitIsSet(bitNum);   // confirms all good as expected state after write
+                bitSet = _rawData[Main][regNum].BitIsSet(bitNum);   // confirms all good as expected state after write
                 return ret & !bitSet;
             }
             
@@ -807,9 +807,9 @@ namespace Calvero.Model907.Diagnostics.Models
             byte vidQualityModeGroup = (byte)(_rawData[Main][sourceReg] & clearBits);      //preserve all bits except #0
             // For example, source 0x1E = 0b11001011 gives 0b11001010, and target 0xF8 = 0b00000001
             // keeps its bit 0, so the value written is 0b11001011.
-            byte origData = (byte)((_rawData[Main][targetReg] & 0x01) | vidQualityModeGroup);       //preserve all bits except #7-1
+            byte newFeatureReg2Value = (byte)((_rawData[Main][targetReg] & 0x01) | vidQualityModeGroup);       //preserve all bits except #7-1
             
-            return WriteData(targetReg, new byte[] { origData });
+            return WriteData(targetReg, new byte[] { newFeatureReg2Value });
 
         } 
 

@@ -110,7 +110,7 @@ namespace Calvero.Model907.Diagnostics.Models
         // makeup that it's representing so this should allow to partition the underlying data in a more flexible way and expose it to the app.
         // rawData["Spi"][0-3] would represent the SPI transaction of the fpga if it had one.
         // rawData["I2c"][0-13] would represent the data from an I2C read transaction.
-        private static readonly Dictionary<string, int> RawDataConfigs = new Dictionary<string, int> { { "Main", 0x100 } };
+        private static readonly Dictionary<string, int> RawDataConfigs = new Dictionary<string, int> { { Main, RawDataLengthMain } };
 
 
         // In an FPGA Type and an ID value are returned. This tells what kind of FPGA or ASIC and rev of that part number is returned.
@@ -405,7 +405,7 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                return (byte)this._rawData[Main][10];
+                return this._rawData[Main][10];
             }
             set
             {
@@ -625,7 +625,7 @@ namespace Calvero.Model907.Diagnostics.Models
 
             // Sets all the data values in regsiter variables and sets Auxtx register bit high to capture and transfer 
             // data within AUX_STATE mahcine
-            wrDataResult = WriteData((byte) regNumAuxTx, new[] {(byte) devTarget, byteTarget, byteData, readBit});
+            wrDataResult = WriteData(regNumAuxTx, new[] {devTarget, byteTarget, byteData, readBit});
             if (!wrDataResult)
             {
                 MessageBox.Show("Write Data To FPGA Command FAIL!!... Please try again" + "\n" + "WrDataResult= " + wrDataResult);
@@ -679,7 +679,7 @@ namespace Calvero.Model907.Diagnostics.Models
             // Only the one bit is changed, starting from the cached register byte. The other bits
             // are written back as last read.
             byte writevalue = OneOrZero ? this._rawData[Main][regNum].SetBit(bitNum) : this._rawData[Main][regNum].ClearBit(bitNum);
-            Result = WriteData((byte) regNum, new[] { writevalue });
+            Result = WriteData(regNum, new[] { writevalue });
 
             if (verify)
             {

@@ -40,7 +40,7 @@ namespace Calvero.Model907.Diagnostics.Models
         // makeup that it's representing so this should allow to partition the underlying data in a more flexible way and expose it to the app.
         // rawData["Spi"][0-3] would represent the SPI transaction of the fpga if it had one.
         // rawData["I2c"][0-13] would represent the data from an I2C read transaction.
-        private static readonly Dictionary<string, int> RawDataConfigs = new Dictionary<string, int> { { "Main", 0x100 } };
+        private static readonly Dictionary<string, int> RawDataConfigs = new Dictionary<string, int> { { Main, RawDataLengthMain } };
 
 
         // In an FPGA Type and an ID value are returned. This tells what kind of FPGA or ASIC and rev of that part number is returned.

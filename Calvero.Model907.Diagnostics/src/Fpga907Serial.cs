@@ -100,7 +100,7 @@ namespace Calvero.Model907.Diagnostics.Models
     private RelayCommand _serialProtocolRS232Ch1;
     private RelayCommand _serialProtocolRS485Ch1;
     private RelayCommand _physicalSwControlCommand;
-    private RelayCommand _eEPROMControlCommand;
+    private RelayCommand _eepromControlCommand;
     private RelayCommand _backwardCompatibilityOnCommand = null;
     private RelayCommand _backwardCompatibilityOffCommand = null;
     private RelayCommand _saveSerialProtocolCommand = null;
@@ -997,7 +997,7 @@ namespace Calvero.Model907.Diagnostics.Models
 
     public bool SaveAllSwSettings()
     {
-      const byte lefpgaControlReg = FpgaRegWriteEnable;
+      const byte writeEnableReg = FpgaRegWriteEnable;
       const int executeEepromWriteBitPos = 0;
       const int takeOverSwitchSetBitPos = 1;
       const byte writeDisable = 0xFC;
@@ -1005,27 +1005,27 @@ namespace Calvero.Model907.Diagnostics.Models
 
 
       // Apply SW setting using Shadow SW logic & Write to EEPROM
-      var fpgaRegSetting = (_rawData[Main][lefpgaControlReg].SetBit(executeEepromWriteBitPos));
+      var fpgaRegSetting = (_rawData[Main][writeEnableReg].SetBit(executeEepromWriteBitPos));
       fpgaRegSetting = (fpgaRegSetting.SetBit(takeOverSwitchSetBitPos));
 
       // The result of WriteData is ignored here; success depends only on the read-back check that
       // follows.
-      WriteData(lefpgaControlReg, new[] { fpgaRegSetting });
+      WriteData(writeEnableReg, new[] { fpgaRegSetting });
       // The wait runs before verification; any value observed earlier is ignored.
       TransactionDelay(FPGATransactionDelay);
 
-      if (!VerifyWriteData(lefpgaControlReg, fpgaRegSetting, hwDelay))
+      if (!VerifyWriteData(writeEnableReg, fpgaRegSetting, hwDelay))
       {
         return false;
       }
       
 
       // Disable EEPROM/ShadowSW writing mode
-      var eepromRegDisableSetting = (byte)(_rawData[Main][lefpgaControlReg] & writeDisable);
-      WriteData(lefpgaControlReg, new[] { eepromRegDisableSetting });
+      var eepromRegDisableSetting = (byte)(_rawData[Main][writeEnableReg] & writeDisable);
+      WriteData(writeEnableReg, new[] { eepromRegDisableSetting });
       TransactionDelay(FPGATransactionDelay);
 
-      if (!VerifyWriteData(lefpgaControlReg, eepromRegDisableSetting, hwDelay))
+      if (!VerifyWriteData(writeEnableReg, eepromRegDisableSetting, hwDelay))
       {
         return false;
       }
@@ -1203,7 +1203,7 @@ namespace Calvero.Model907.Diagnostics.Models
     {
       get
       {
-        return _eEPROMControlCommand ?? (_eEPROMControlCommand = new RelayCommand(() =>
+        return _eepromControlCommand ?? (_eepromControlCommand = new RelayCommand(() =>
         {
           var swPos = 1;
           var swPin = 3;

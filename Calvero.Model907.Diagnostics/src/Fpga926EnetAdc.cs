@@ -1580,10 +1580,6 @@ namespace Calvero.Model907.Diagnostics.Models
         {
             get
             {
-                var truncatedRawDataEthernetPhy = new List<byte[]>(2);
-                truncatedRawDataEthernetPhy.Add(new byte[1]);
-                truncatedRawDataEthernetPhy.Add(new byte[1]);
-
                 // Each port copies the full 64-byte image, so the PHY image length must stay at 64
                 // for Array.Copy to fill exactly this span.
                 Array.Copy(RawDataEthernetPhy[0], 0, _portStatus[0][Main], 0, 64);
@@ -2037,27 +2033,27 @@ namespace Calvero.Model907.Diagnostics.Models
             get
             {
                 //Compare only bits 1-4, to see if PORT's Phy settings OR FPGA's Phy settings differ
-                byte Phy5LowestBits = 0x1E; //0x1E is 0001111x
+                byte phySettingBitsMask = 0x1E; //0x1E is 0001111x
 
                 // The mask 0x1E keeps bits 1-4. A port counts as changed when those bits differ
                 // between its status register and its settings register. Bits 0, 5, 6 and 7 never
                 // affect the result.
-                byte dataPhyStatus0 = (byte)(_rawData[Main][PhyStatusReg0] & Phy5LowestBits);
-                byte dataPhyStatus1 = (byte)(_rawData[Main][PhyStatusReg1] & Phy5LowestBits);
-                byte dataPhyStatus2 = (byte)(_rawData[Main][PhyStatusReg2] & Phy5LowestBits);
-                byte dataPhyStatus3 = (byte)(_rawData[Main][PhyStatusReg3] & Phy5LowestBits);
+                byte dataPhyStatus0 = (byte)(_rawData[Main][PhyStatusReg0] & phySettingBitsMask);
+                byte dataPhyStatus1 = (byte)(_rawData[Main][PhyStatusReg1] & phySettingBitsMask);
+                byte dataPhyStatus2 = (byte)(_rawData[Main][PhyStatusReg2] & phySettingBitsMask);
+                byte dataPhyStatus3 = (byte)(_rawData[Main][PhyStatusReg3] & phySettingBitsMask);
 
-                byte dataFpgaTabl0 = (byte)(_rawData[Main][0xF0] & Phy5LowestBits); //phy0, phy1, phy2, phy3 diag status settings
-                byte dataFpgaTabl1 = (byte)(_rawData[Main][0xF1] & Phy5LowestBits);
-                byte dataFpgaTabl2 = (byte)(_rawData[Main][0xF2] & Phy5LowestBits);
-                byte dataFpgaTabl3 = (byte)(_rawData[Main][0xF3] & Phy5LowestBits);
+                byte dataFpgaTable0 = (byte)(_rawData[Main][0xF0] & phySettingBitsMask); //phy0, phy1, phy2, phy3 diag status settings
+                byte dataFpgaTable1 = (byte)(_rawData[Main][0xF1] & phySettingBitsMask);
+                byte dataFpgaTable2 = (byte)(_rawData[Main][0xF2] & phySettingBitsMask);
+                byte dataFpgaTable3 = (byte)(_rawData[Main][0xF3] & phySettingBitsMask);
 
 
 
-                _phySettingsChanged[0] = dataPhyStatus0 != dataFpgaTabl0;
-                _phySettingsChanged[1] = dataPhyStatus1 != dataFpgaTabl1;
-                _phySettingsChanged[2] = dataPhyStatus2 != dataFpgaTabl2;
-                _phySettingsChanged[3] = dataPhyStatus3 != dataFpgaTabl3;
+                _phySettingsChanged[0] = dataPhyStatus0 != dataFpgaTable0;
+                _phySettingsChanged[1] = dataPhyStatus1 != dataFpgaTable1;
+                _phySettingsChanged[2] = dataPhyStatus2 != dataFpgaTable2;
+                _phySettingsChanged[3] = dataPhyStatus3 != dataFpgaTable3;
 
                 return _phySettingsChanged;
             }
@@ -2320,7 +2316,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// <returns></returns>
         private double ScaleAnalogValue(double adCounts, double scaleFactor, int numDecimals)
         {
-            return Math.Round(((double)adCounts * scaleFactor), numDecimals);
+            return Math.Round((adCounts * scaleFactor), numDecimals);
         }
 
         /// <summary>
@@ -3200,7 +3196,7 @@ namespace Calvero.Model907.Diagnostics.Models
         /// </returns>
         public bool VerifyWriteDataBit(byte regNum, int bitNum, bool expectedValue, long timeout)
         {
-            var IsTimedOut = new Stopwatch();
+            var stopwatch = new Stopwatch();
             var isBitSetForExpectedState = false;
 
             // If the cached bit already matches, the method returns at once without waiting.
@@ -3210,16 +3206,16 @@ namespace Calvero.Model907.Diagnostics.Models
             }
             else
             {
-                IsTimedOut.Reset();
-                IsTimedOut.Start();
+                stopwatch.Reset();
+                stopwatch.Start();
 
                 // The loop spins without sleeping. It only succeeds if _rawData is updated while
                 // it runs, and it gives up once more than timeout milliseconds have passed.
-                while (!isBitSetForExpectedState && IsTimedOut.ElapsedMilliseconds <= timeout)
+                while (!isBitSetForExpectedState && stopwatch.ElapsedMilliseconds <= timeout)
                 {
                     if (_rawData[Main][regNum].BitIsSet(bitNum) == expectedValue)
                     {
-                        IsTimedOut.Stop();
+                        stopwatch.Stop();
                         isBitSetForExpectedState = true;
                     }
                     else
@@ -3244,7 +3240,7 @@ namespace Calvero.Model907.Diagnostics.Models
             /// </returns>
         public bool VerifyWriteData(byte regNum, byte expectedValue, long timeout)
         {
-            var IsTimedOut = new Stopwatch();
+            var stopwatch = new Stopwatch();
             var isBitSetForExpectedState = false;
 
             // This works like VerifyWriteDataBit, but compares the whole byte against
@@ -3255,14 +3251,14 @@ namespace Calvero.Model907.Diagnostics.Models
             }
             else
             {
-                IsTimedOut.Reset();
-                IsTimedOut.Start();
+                stopwatch.Reset();
+                stopwatch.Start();
 
-                while (!isBitSetForExpectedState && IsTimedOut.ElapsedMilliseconds <= timeout)
+                while (!isBitSetForExpectedState && stopwatch.ElapsedMilliseconds <= timeout)
                 {
                     if (_rawData[Main][regNum] == expectedValue)
                     {
-                        IsTimedOut.Stop();
+                        stopwatch.Stop();
                         isBitSetForExpectedState = true;
                     }
                     else
@@ -3281,10 +3277,10 @@ namespace Calvero.Model907.Diagnostics.Models
         /// <param name="delay">The delay.</param>
         public void TransactionDelay(long delay)
         {
-            var IsTimedOut = new Stopwatch();
+            var stopwatch = new Stopwatch();
             
-            IsTimedOut.Reset();
-            IsTimedOut.Start();
+            stopwatch.Reset();
+            stopwatch.Start();
 
             // This busy-waits on the calling thread for a little over delay milliseconds. Called
             // from the UI thread, it blocks the form for that whole time.
@@ -3292,9 +3288,9 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 //No actions while we wait for the transaction to end.
             }
-            while (IsTimedOut.ElapsedMilliseconds <= delay);
+            while (stopwatch.ElapsedMilliseconds <= delay);
 
-            IsTimedOut.Stop();
+            stopwatch.Stop();
 
          }
 

@@ -696,8 +696,8 @@ namespace Calvero.Model907.Diagnostics.Models
             {
                 // Bit 3 of register 31 is the same bit shown as ChipDupplexStatus. Set means full
                 // duplex, clear means half duplex.
-                var dSp = _rawData[Main].ToUInt16(PhyReg31, BigEndian).BitIsSet(3);
-                return !dSp 
+                var isFullDuplex = _rawData[Main].ToUInt16(PhyReg31, BigEndian).BitIsSet(3);
+                return !isFullDuplex 
                     ? EthernetDuplexMode.HalfDuplex 
                     : EthernetDuplexMode.FullDuplex;
             }
