@@ -7,13 +7,13 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.Views
     /// <summary>
     /// Interaction logic for Fpga907E2DipSw2ControlView.xaml
     /// </summary>
-    public partial class Fpga907EDipSw2ControlView : UserControl
+    public partial class Fpga907E2DipSw2ControlView : UserControl
     {
 
         /// <summary>
         /// Constructs the view for dip switch 2 settings.
         /// </summary>
-        public Fpga907EDipSw2ControlView()
+        public Fpga907E2DipSw2ControlView()
         {
             // Every handler in this view casts DataContext to Fpga907E2, so the view must be given
             // that model before any button is clicked. Any other DataContext makes the cast throw.
