@@ -40,10 +40,10 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
     private RelayCommand _forceFosF2ConfigCommand;
     private RelayCommand _resetFosCountConfigCommand;
 
-    private string cmdMsg1text = "Fiber Optic Switch Card Not Present!";
-    private string cmdMsg1caption = "Information";
-    private string cmdMsg2text = "The switch on the 907-FOS card must be in the 'Auto' position in order to perform this command";
-    private string cmdMsg2caption = "Invalid SW position";
+    private string fosNotPresentText = "Fiber Optic Switch Card Not Present!";
+    private string fosNotPresentCaption = "Information";
+    private string fosSwitchNotAutoText = "The switch on the 907-FOS card must be in the 'Auto' position in order to perform this command";
+    private string fosSwitchNotAutoCaption = "Invalid SW position";
 
     #endregion
 
@@ -508,10 +508,10 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 _diagCardOnboard.SaveFosConfig();
               }
               else
-                MessageBox.Show(cmdMsg2text, cmdMsg2caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(fosSwitchNotAutoText, fosSwitchNotAutoCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
-              MessageBox.Show(cmdMsg1text, cmdMsg1caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+              MessageBox.Show(fosNotPresentText, fosNotPresentCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
           });
         }
 
@@ -539,10 +539,10 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 _diagCardOnboard.SaveFosConfig();
               }
               else
-                MessageBox.Show(cmdMsg2text, cmdMsg2caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(fosSwitchNotAutoText, fosSwitchNotAutoCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
-              MessageBox.Show(cmdMsg1text, cmdMsg1caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+              MessageBox.Show(fosNotPresentText, fosNotPresentCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
           });
         }
 
@@ -570,10 +570,10 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 _diagCardOnboard.SaveFosConfig();
               }
               else
-                MessageBox.Show(cmdMsg2text, cmdMsg2caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(fosSwitchNotAutoText, fosSwitchNotAutoCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
-              MessageBox.Show(cmdMsg1text, cmdMsg1caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+              MessageBox.Show(fosNotPresentText, fosNotPresentCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
           });
         }
 
@@ -602,10 +602,10 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 _diagCardOnboard.FosReadings.FosResetCount = false;
               }
               else
-                MessageBox.Show(cmdMsg2text, cmdMsg2caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(fosSwitchNotAutoText, fosSwitchNotAutoCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
-              MessageBox.Show(cmdMsg1text, cmdMsg1caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+              MessageBox.Show(fosNotPresentText, fosNotPresentCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
           });
         }
 

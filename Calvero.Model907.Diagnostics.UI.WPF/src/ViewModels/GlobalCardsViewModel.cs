@@ -35,19 +35,19 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
 
         #region Properties
 
-        private string _globalTest;
+        private string _refreshTrigger;
 
         /// <summary>
         /// Setting this also raises change notices for the optical budget, data logger and card
         /// name, so one assignment makes the view re-read all three.
         /// </summary>
-        public string GlobalTest
+        public string RefreshTrigger
         {
-            get { return _globalTest; }
+            get { return _refreshTrigger; }
             set
             {
-                _globalTest = value;
-                RaisePropertyChanged("GlobalTest");
+                _refreshTrigger = value;
+                RaisePropertyChanged("RefreshTrigger");
                 RaisePropertyChanged("SfpOpticalBudgetMb");
                 RaisePropertyChanged("DataLoggerMb");
                 RaisePropertyChanged("CardNameMb");
@@ -282,9 +282,9 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
         public Boolean MainRefresh()
         {
             String inputData = "";
-            // Assigning an empty string is enough to raise the dependent notices in the GlobalTest
+            // Assigning an empty string is enough to raise the dependent notices in the RefreshTrigger
             // setter.
-            GlobalTest = inputData;
+            RefreshTrigger = inputData;
             // Rebuilt on each refresh so the optical budget reflects the latest transceiver
             // readings.
             _sfpsMb = new SfpsMsa(Sfp_MbCon, Sfp_MbRem);
@@ -320,9 +320,9 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                 if (masterCard.Fpga.Id != FpgaId.FPGA_907E2) 
                     return false;
 
-                var fPGA907E2 = (Fpga907E2)masterCard.Fpga;
+                var fpga907E2 = (Fpga907E2)masterCard.Fpga;
 
-                _dataLoggerMain.FileData = fPGA907E2.Voltage12V.Measured.ToString();
+                _dataLoggerMain.FileData = fpga907E2.Voltage12V.Measured.ToString();
                 System.Console.WriteLine(_dataLoggerMain.FileDataNum + "...." + _dataLoggerMain.FileData);
 
                 // Link readings are printed only when the chosen folder exists. The initial empty

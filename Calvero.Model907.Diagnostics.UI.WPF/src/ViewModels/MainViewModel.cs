@@ -19,7 +19,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
     {
         #region Fields
         private DiagCardConfigRepository _diagCardConfigRepository;
-        private GUIReleaseVersion _gUIVersion;
+        private GUIReleaseVersion _guiVersion;
         private ObservableCollection<Model907ViewModel> _diagnosticCards;
         private Model907ViewModel _selectedCard;
 
@@ -61,7 +61,7 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
         /// <summary>
         /// Shows the version info displayed in the GUI subtitle
         /// </summary>
-        public GUIReleaseVersion GUIVersion { get => _gUIVersion; set => _gUIVersion = value; }
+        public GUIReleaseVersion GUIVersion { get => _guiVersion; set => _guiVersion = value; }
         /// <summary>
         /// List of all diagnostic cards
         /// </summary>
@@ -201,14 +201,12 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
                     }
                     if (!isValidationError)
                     {
-                        List<object> collectionItems = p as List<object>;
-
                         //Extracting the creation parameters from the content control list.
-                        var cardDescription = (collectionItems[0] as TextBox).Text;
-                        var cardNameOrIP = (collectionItems[1] as TextBox).Text;
-                        var cardRefreshInterval = (collectionItems[2] as TextBox).Text;
-                        var cardTimeout = (collectionItems[3] as TextBox).Text;
-                        var cardAutoConnectEnabled = (collectionItems[4] as CheckBox).IsChecked;
+                        var cardDescription = (items[0] as TextBox).Text;
+                        var cardNameOrIP = (items[1] as TextBox).Text;
+                        var cardRefreshInterval = (items[2] as TextBox).Text;
+                        var cardTimeout = (items[3] as TextBox).Text;
+                        var cardAutoConnectEnabled = (items[4] as CheckBox).IsChecked;
 
                         //Adding a new config to our repository so that if needed we can write them to a config file.
                         DiagCardConfig newCardConfig = new DiagCardConfig(cardDescription
