@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
+using Calvero.Model907.Diagnostics.Communications;
 using Calvero.Model907.Diagnostics;
 using Calvero.Model907.Diagnostics.Models;
 using Model907Card;
@@ -196,6 +198,49 @@ namespace Calvero.Tests
             Card.Start(port);
             Discover();
             Assert.IsType<Fpga907E2>(Model.DiagMasterCards[0].Fpga);
+        }
+    }
+
+    public class TcpCommunicationsTests
+    {
+        [Fact]
+        public void AReplyInTwoPartsIsReadWholeAndADeniedSendLeavesTheRunningTransfer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var secondPart = new ManualResetEvent(false);
+            var device = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.Read(new byte[2], 0, 2);
+                    stream.Write(new byte[] { 1, 2 }, 0, 2);
+                    secondPart.WaitOne(5000);
+                    stream.Write(new byte[] { 3, 4 }, 0, 2);
+                    stream.Read(new byte[1], 0, 1);
+                }
+            });
+            var comms = new TcpCommunications(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port, 1000);
+            var completed = 0;
+            comms.TransferComplete += (s, e) => completed++;
+            Assert.True(comms.OpenCommunications());
+
+            var response = new byte[4];
+            var first = Task.Run(() => comms.SendCommand(new byte[] { 9, 9 }, ref response));
+            SpinWait.SpinUntil(() => comms.TransferInProgress, 5000);
+            var denied = new byte[4];
+            Assert.False(comms.SendCommand(new byte[] { 8, 8 }, ref denied));
+            Assert.True(comms.TransferInProgress);
+            Assert.Equal(0, completed);
+
+            secondPart.Set();
+            Assert.True(first.Result);
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, response);
+            Assert.Equal(1, completed);
+            comms.CloseCommunications();
+            device.Wait(5000);
+            listener.Stop();
         }
     }
 }

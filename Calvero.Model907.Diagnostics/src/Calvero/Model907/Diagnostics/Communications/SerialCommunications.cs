@@ -346,12 +346,11 @@ namespace Calvero.Model907.Diagnostics.Communications
             }
             finally
             {
-                // Runs on success, failure and early denial alike, so every TransferStarted is
-                // followed by TransferComplete, and denial also raises TransferComplete without a
-                // start.
-                OnTransferComplete();
+                // Every TransferStarted is followed by TransferComplete; a denied call started no
+                // transfer and raises neither.
                 if (started)
                 {
+                    OnTransferComplete();
                     this.TransferInProgress = false;
                 }
             }

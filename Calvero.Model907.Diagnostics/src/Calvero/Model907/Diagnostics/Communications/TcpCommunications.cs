@@ -335,13 +335,16 @@ namespace Calvero.Model907.Diagnostics.Communications
 
                 // Read the response.
                 int index = 0;
+                int received;
                 do
                 {
-                    // Read returns 0 when the peer closes, which leaves index short of the buffer
-                    // and ends the loop.
-                    index += _netStream.Read(response, index, response.Length - index);
+                    // Each Read waits up to ReceiveTimeout for the next part of the reply. Read
+                    // returns 0 when the peer closes, which leaves index short of the buffer and
+                    // ends the loop.
+                    received = _netStream.Read(response, index, response.Length - index);
+                    index += received;
                 }
-                while (index < response.Length && _netStream.DataAvailable);
+                while (index < response.Length && received > 0);
 
                 // Only a completely filled buffer counts as success; for a 10-byte buffer, 6 bytes
                 // received means failure.
@@ -370,10 +373,11 @@ namespace Calvero.Model907.Diagnostics.Communications
             finally
             {
                 // TransferComplete is raised before TransferInProgress is cleared, so handlers
-                // still see the transfer as running.
-                OnTransferComplete();
+                // still see the transfer as running. A denied call started no transfer and
+                // raises neither.
                 if (started)
                 {
+                    OnTransferComplete();
                     this.TransferInProgress = false;
                 }
             }
