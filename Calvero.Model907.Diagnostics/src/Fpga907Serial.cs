@@ -41,7 +41,9 @@ namespace Calvero.Model907.Diagnostics.Models
     private string _sampleRate;
     private const int NumOnboardSerialDataChannels = 8;
 
-    private volatile bool _dataRefreshRequired;
+    // Set once per object, so EepromDipSwitchChanged loads the saved switch settings on its first
+    // evaluation after the card is detected, and keeps later edits.
+    private volatile bool _dataRefreshRequired = true;
 
     //Serial Board Backplane Modes
     public enum SerBackplaneMode
@@ -193,9 +195,6 @@ namespace Calvero.Model907.Diagnostics.Models
     {
       get
       {
-        // Reading Id sets the refresh flag, which is what lets EepromDipSwitchChanged reload the
-        // saved switch settings after new register data arrives.
-        _dataRefreshRequired = true;
         // Any byte that is not defined in FpgaId is reported as Unknown.
         if (!Enum.IsDefined(typeof(FpgaId), (int)_rawData[Main][0x00]))
         {
@@ -639,9 +638,8 @@ namespace Calvero.Model907.Diagnostics.Models
     {
       get
       {
-        // Reloading from saved memory happens at most once per refresh, and only for the Serial
-        // FPGA at firmware 0xA4 or later. The flag is set again by any read of Id, and the Id read
-        // in this condition sets it too.
+        // Reloading from saved memory happens once, and only for the Serial FPGA at firmware 0xA4
+        // or later.
         if (_dataRefreshRequired && Id == FpgaId.Serial && FwVersion >= 0xA4)
         {
           // Only for 907 Serial with FW Version 0xA4 or later, and Data refresh required
