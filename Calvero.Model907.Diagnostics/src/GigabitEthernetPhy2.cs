@@ -31,10 +31,7 @@ namespace Calvero.Model907.Diagnostics.Models
         private const int PhyReg1 = 0x0002;
         private const int PhyReg4 = 0x0008;
         private const int PhyReg5 = 0x000A;
-        /// <summary>
-        /// This offset equals PhyReg5's, so anything read through it reads register 5.
-        /// </summary>
-        private const int PhyReg6 = 0x000A;
+        private const int PhyReg6 = 0x000C;
         private const int PhyReg9 = 0x0012;
         private const int PhyReg10 = 0x0014;
         private const int PhyReg21 = 0x002A;
@@ -272,35 +269,35 @@ namespace Calvero.Model907.Diagnostics.Models
         [DisplayName("Parallel detection fault status")]
         public bool ParallelDetectionFault
         {
-            get { return _rawData[Main].ToUInt16(PhyReg5, BigEndian).BitIsSet(4); }
+            get { return _rawData[Main].ToUInt16(PhyReg6, BigEndian).BitIsSet(4); }
             set { }
         }
 
         [DisplayName("Link Partner Next Page Able Status")]
         public bool LinkPartnerNextPageAble
         {
-            get { return _rawData[Main].ToUInt16(PhyReg5, BigEndian).BitIsSet(3); }
+            get { return _rawData[Main].ToUInt16(PhyReg6, BigEndian).BitIsSet(3); }
             set { }
         }
 
         [DisplayName("Next Page Able Status")]
         public bool NextPageAble
         {
-            get { return _rawData[Main].ToUInt16(PhyReg5, BigEndian).BitIsSet(2); }
+            get { return _rawData[Main].ToUInt16(PhyReg6, BigEndian).BitIsSet(2); }
             set { }
         }
 
         [DisplayName("Page Received Status")]
         public bool PageReceived
         {
-            get { return _rawData[Main].ToUInt16(PhyReg5, BigEndian).BitIsSet(1); }
+            get { return _rawData[Main].ToUInt16(PhyReg6, BigEndian).BitIsSet(1); }
             set { }
         }
 
         [DisplayName("Link Partner Auto-Negotiation Able Status")]
         public bool LinkPartnerAutoNegotiationAble
         {
-            get { return _rawData[Main].ToUInt16(PhyReg5, BigEndian).BitIsSet(0); }
+            get { return _rawData[Main].ToUInt16(PhyReg6, BigEndian).BitIsSet(0); }
             set { }
         }
 
