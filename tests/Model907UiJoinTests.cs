@@ -53,6 +53,7 @@ namespace Calvero.Tests
                 globalCards.StartDataLogButtonCommand.Execute(null);
                 Discover();
                 Assert.Empty(Directory.GetFiles(folder));
+                Assert.Equal(globalCards.SfpOpticalBudgetMb.UplinkLossPwr.Measured, globalCards.DataLoggerMb.UplinkLossPwr.Measured);
 
                 globalCards.LogSelectedPath = folder;
                 Refresh();

@@ -118,12 +118,14 @@ namespace Calvero.Model907.Diagnostics.Models
 
         public Sfp SfpCon
         {
-            get { return _sfpCon; }            
+            get { return _sfpCon; }
+            set { _sfpCon = value; }
         }
 
         public Sfp SfpRem
         {
-            get { return _sfpRem; }            
+            get { return _sfpRem; }
+            set { _sfpRem = value; }
         }
 
         [Category("A/D Values")]

@@ -288,6 +288,8 @@ namespace Calvero.Model907.Diagnostics.UI.WPF.Common.ViewModels
             // Rebuilt on each refresh so the optical budget reflects the latest transceiver
             // readings.
             _sfpsMb = new SfpsMsa(Sfp_MbCon, Sfp_MbRem);
+            DataLoggerMain.SfpCon = _sfpsMb.SfpCon;
+            DataLoggerMain.SfpRem = _sfpsMb.SfpRem;
 
             DataLog();
             return true;
