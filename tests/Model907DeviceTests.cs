@@ -143,6 +143,16 @@ namespace Calvero.Tests
             Assert.Equal(0x00, Card.Device(0x74)[0xF8]);
             Refresh();
             Assert.Equal(0x25, serial.PreSavedEepromDipSw[2] | serial.PreSavedEepromDipSw[3] << 4);
+
+            Assert.Equal(FpgaId.Serial, serial.Id);                         // as a property grid reads it
+            Assert.True(serial.EepromDipSwitchChanged);                     // the first read loads the saved settings
+            Assert.Equal(new byte[] { 0x83, 0x21 }, Registers(0x74, 0xF0, 2));
+            Refresh();
+            serial.SetSerialProtocolCommand.Execute("311");
+            Refresh();
+            Assert.Equal(FpgaId.Serial, serial.Id);
+            Assert.True(serial.EepromDipSwitchChanged);                     // and later reads keep an unsaved edit
+            Assert.Equal(0x23, Card.Device(0x74)[0xF1]);
         }
 
         [Fact]
@@ -227,7 +237,7 @@ namespace Calvero.Tests
         private static readonly FpgaRow[] Fpgas =
         {
             Row<Fpga907E2>(0x28, FpgaId.FPGA_907E2, 0xB2,
-                m => { At(m, 3, 0x21, 0x80, 0, 0x0C); At(m, 24, 0x0C, 0x20, 0x08, 0x00, 0x0B, 0x90, 0x02, 0xF0); Phy(m, 0x98, 0x48); At(m, 0x98 + 42, 0x02, 0x01); },
+                m => { At(m, 3, 0x21, 0x80, 0, 0x0C); At(m, 24, 0x0C, 0x20, 0x08, 0x00, 0x0B, 0x90, 0x02, 0xF0); Phy(m, 0x98, 0x48); At(m, 0x98 + 42, 0x02, 0x01); At(m, 0x98 + 12, 0x10, 0x00); },
                 f =>
                 {
                     Assert.False(f.IsConsole);
@@ -239,6 +249,7 @@ namespace Calvero.Tests
                     Assert.Equal(EthernetLinkSpeed.Link1000BaseT, f.PhyStatus[0].LinkSpeed);
                     Assert.Equal(EthernetDuplexMode.FullDuplex, f.PhyStatus[0].DuplexMode);
                     Assert.Equal("258", f.PhyStatus[0].RxerCounter);
+                    Assert.True(f.PhyStatus[0].ParallelDetectionFault && !f.PhyStatus[0].LinkPartnerAutoNegotiationAble);
                 }),
             Row<Fpga907E3>(0x10, FpgaId.FPGA_907E3, 0xB4,
                 m => { At(m, 3, 0x01, 0x0A, 0, 0x01); At(m, 0x1C, 0x0B, 0x90); Phy(m, 0x98, 0x28); },
